@@ -155,7 +155,7 @@ public class DollBeardsPanel : DollEditPanel {
     private void Start() {
         // The layer parent is hidden for Gender.None and shown for Gender.Male. For any other
         // gender, its active state is left as set in the scene.
-        if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.None) {
+        if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female) {
             _beardLayers.SetActive(false);
         }
         else if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male) {
@@ -221,7 +221,7 @@ public class DollBeardsPanel : DollEditPanel {
                 // A beard is listed only when its flag matches the doll's gender: the female flag
                 // for Gender.None and the male flag for Gender.Male. For any other gender value,
                 // every beard is skipped and no buttons are added.
-                case Doll.Gender.None when BeardList[i].FemaleObject:
+                case Doll.Gender.Female when BeardList[i].FemaleObject:
                 case Doll.Gender.Male when BeardList[i].MaleObject:
                     dollLikesIt = true;
                     break;

@@ -1,4 +1,3 @@
-using DollifyInternalUnityAPI;
 using UnityEngine;
 using UnityEngine.UI;
 

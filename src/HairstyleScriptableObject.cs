@@ -74,7 +74,7 @@ public class HairstyleScriptableObject : DollFeatureScriptableObject
 
         // The Female branch builds folder paths; every other gender value takes the bare-name
         // branch.
-        if (DollifyManager.Instance.SelectedDoll.DollGender == DollCreatorManager.DollDefinition.Genders.Female)
+        if (DollifyManager.Instance.SelectedDoll.DollGender == Doll.Gender.Female)
         {   
             Debug.Log($"Doll is female. Building with full paths.");
             // Example: _name "hair_01" gives "Art/Hairstyles/hair_01/" and HairstyleMain

@@ -92,7 +92,7 @@ public class OutfitScriptableObject : DollFeatureScriptableObject
     /// </summary>
     public override void SetObjectsStrings()
     {
-        if (DollifyManager.Instance.SelectedDoll.DollGender == DollCreatorManager.DollDefinition.Genders.Female)
+        if (DollifyManager.Instance.SelectedDoll.DollGender == Doll.Gender.Female)
         {
             // Custom skin, icon and still names resolve under this shared folder rather than under
             // _assetsFolder.
