@@ -74,7 +74,7 @@ public class Player
         int nth = hash > 0 && int.TryParse(name.Substring(hash + 1), out int n) ? n : 1;
         if (hash > 0 && nth >= 1 && name.Substring(hash + 1) == nth.ToString()) name = name.Substring(0, hash);
         List<GameObject> all = EngineHost.Roots.SelectMany(Active).ToList();
-        List<GameObject> found = all.Where(g => g.name == name).ToList();
+        List<GameObject> found = all.Where(g => g.name == name || g.name == name + "(Clone)").ToList();
         if (found.Count == 0) found = all.Where(g => Shows(g) == name).ToList();
         if (found.Count < nth) throw new ArgumentException("no object named " + name);
         return found[nth - 1];

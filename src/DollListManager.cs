@@ -158,9 +158,6 @@ public class DollListManager : MonoBehaviour
             DisablePremiumButton();
         }
         _rateScreen.SetActive(false);
-        // This re-shows the premium panel with the same callback, so the panel reopens each time
-        // it closes.
-        PremiumManager.Instance.Show(OnPremiumPanelClosed);
         RemoveBlur();
     }
 
@@ -238,6 +235,7 @@ public class DollListManager : MonoBehaviour
 
     public void OpenGenderWindow()
     {
+        if (!_listPopulator.CanCreateDoll) { OpenPremiumScreen(); return; }
         _overlayCanvas.SetActive(true);
         _editScreen.SetActive(false);
         _rateScreen.SetActive(false);

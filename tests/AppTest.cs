@@ -38,6 +38,8 @@ public abstract class AppTest : IDisposable
         File.WriteAllText(Path.Combine(Data, "DollData", id + ".JSON"), "{\"_id\":\"" + id + "\",\"_dollName\":\"" + name + "\",\"_picture\":\"" + picture.Replace("\\", "\\\\") + "\"}");
     }
 
+    protected void Prefs(string json) => File.WriteAllText(Path.Combine(Data, "PlayerPrefs.json"), json);
+
     public void Dispose()
     {
         EngineHost.Reset();
