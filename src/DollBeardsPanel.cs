@@ -153,7 +153,7 @@ public class DollBeardsPanel : DollEditPanel {
     }
 
     private void Start() {
-        // The layer parent is hidden for Gender.None and shown for Gender.Male. For any other
+        // The layer parent is hidden for Gender.Female and shown for Gender.Male. For any other
         // gender, its active state is left as set in the scene.
         if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female) {
             _beardLayers.SetActive(false);
@@ -219,7 +219,7 @@ public class DollBeardsPanel : DollEditPanel {
             var dollLikesIt = false;
             switch (DollCreatorManager.Instance.CurrentDoll.DollGender) {
                 // A beard is listed only when its flag matches the doll's gender: the female flag
-                // for Gender.None and the male flag for Gender.Male. For any other gender value,
+                // for Gender.Female and the male flag for Gender.Male. For any other gender value,
                 // every beard is skipped and no buttons are added.
                 case Doll.Gender.Female when BeardList[i].FemaleObject:
                 case Doll.Gender.Male when BeardList[i].MaleObject:
