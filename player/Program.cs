@@ -6,6 +6,7 @@ public static class Program
     public static void Main()
     {
         var player = new Player(Console.Out);
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_HOST_MAP"))) BundleServer.Start();
         player.Start();
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

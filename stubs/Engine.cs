@@ -115,6 +115,8 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            // While a request is in flight a frame takes its real 1/60 s, so game-time timeouts match the clock.
+            if (Networking.UnityWebRequest.Busy > 0) System.Threading.Thread.Sleep(1000 / 60);
             FrameCount++;
             Time.Advance();
             foreach (var load in PendingLoads.Where(l => l.frame < FrameCount).ToList())

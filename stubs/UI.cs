@@ -139,7 +139,9 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = "";
-        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        public string text { get => m_Text; set { m_Text = value ?? ""; if (textComponent != null) textComponent.text = m_Text; } }
+        /// <summary>The Text that shows what was typed.</summary>
+        public Text textComponent { get; set; }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         internal bool Focused { get; private set; }
 
