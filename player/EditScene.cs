@@ -277,7 +277,7 @@ public static partial class Scenes
         Set(backgroundPanel, "_customBackgroundButton", EngineHost.Prefab(CustomBackground));
         BackgroundBlur backgroundBlur = backgroundPanel.gameObject.AddComponent<BackgroundBlur>();
         Set(backgroundBlur, "_blurSlider", blurSlider);
-        Set(backgroundBlur, "_superBlur", blur);
+        Set(backgroundBlur, "_superBlur", backgroundPanel.gameObject.AddComponent<SuperBlur.SuperBlurFast>());
 
         Transform topBar = Go("TopBar", canvas).transform;
         Button("HomeButton", topBar, manager, "OpenHomePopup", "Home");

@@ -5,7 +5,7 @@ using SuperBlur;
 
 /// <summary>
 /// Sits on the DollBackgroundPanel object and blurs the background by an integer level, 0 being
-/// no blur. The blur panel's slider sets the level and stores it on the current doll.
+/// no blur. The level applied, from the slider or a loaded or new background, is stored on the current doll.
 /// </summary>
 public class BackgroundBlur : MonoBehaviour
 {
@@ -19,16 +19,15 @@ public class BackgroundBlur : MonoBehaviour
 
     private void OnBlurSliderChanged(float pValue)
     {
-        int level = Mathf.RoundToInt(pValue);
-        DollCreatorManager.Instance.CurrentDoll.BackgroundBlur = level;
-        ChangeBlurWait(level);
+        ChangeBlurWait(Mathf.RoundToInt(pValue));
     }
 
     /// <summary>
-    /// Applies the level one frame later.
+    /// Stores the level on the current doll and applies it one frame later.
     /// </summary>
     public void ChangeBlurWait(int pLevel)
     {
+        DollCreatorManager.Instance.CurrentDoll.BackgroundBlur = pLevel;
         StartCoroutine(WaitBeforeBlurring(pLevel));
     }
 

@@ -352,6 +352,8 @@ public class MolesManager : MonoBehaviour
         // Loaded moles are not selected and are not saved to the doll; only a button is added, at
         // the index the mole was appended at.
         quantityPanel.CreateMoleButton(index);
+        controller.Index = index;
+        controller.Manager = this;
     }
 
     /// <summary>
