@@ -332,6 +332,7 @@ public class DollBackgroundPanel : DollEditPanel
 	public void ChangeCustomBackground(Sprite pBackgroundSprite)
 	{
 		_backgroundImage.sprite = pBackgroundSprite;
+		_overwriteCustom = true;
 		_backgroundInput.AcceptInput = true;
 		_rotateButton.SetActive(true);
 		// A newly picked image starts at scale 1 but keeps the current position. Those values are

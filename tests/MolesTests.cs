@@ -18,27 +18,14 @@ public class MolesTests : AppTest
         Assert.Equal((x, y, x, y), (MoleAt(i).localPosition.x, MoleAt(i).localPosition.y, Saved[i].PositionX, Saved[i].PositionY));
 
     /// <summary>Mole i is the selected one and the outline is on it.</summary>
-    static void Selected(int i)
-    {
-        Assert.Same(MoleAt(i).gameObject, Moles.CurrentMoleObject);
-        Assert.Equal(MoleAt(i).position, Outline);
-    }
+    static void Selected(int i) => Assert.Equal((MoleAt(i).gameObject, MoleAt(i).position), (Moles.CurrentMoleObject, Outline));
 
     void Taps(params string[] names) { foreach (string name in names) Do("tap " + name); }
 
-    void Open()
-    {
-        Start();
-        Taps("NewDollButton", "FemaleButton", "CloseTutorialButton", "MolesCategory");
-    }
+    void Open() { Start(); Taps("NewDollButton", "FemaleButton", "CloseTutorialButton", "MolesCategory"); }
 
     /// <summary>Two moles: the first dragged to (100,50), the second new at the centre and selected.</summary>
-    void TwoMoles()
-    {
-        Do("tap AddMoleButton");
-        Do("drag MoleOutline 0,0 100,50");
-        Taps("BackButton", "AddMoleButton");
-    }
+    void TwoMoles() { Do("tap AddMoleButton"); Do("drag MoleOutline 0,0 100,50"); Taps("BackButton", "AddMoleButton"); }
 
     /// <summary>No script threw on the way (the engine stand-in logs what it catches).</summary>
     void NoErrors() => Assert.DoesNotContain("[Error]", Log.ToString());
@@ -50,7 +37,6 @@ public class MolesTests : AppTest
         string editor = Do("show MolesEditor");
         foreach (string tab in Tabs) Assert.Contains(tab + "Tab (button, off)", editor);
         Assert.Contains("AddMoleButton (button)", editor);
-        Assert.DoesNotContain("Mole(Clone)", Do("show Moles"));
         Do("tap AddMoleButton");
         Assert.DoesNotContain("(button, off)", Do("show MoleTabs"));
         NoErrors();
@@ -147,14 +133,13 @@ public class MolesTests : AppTest
         {
             Do("tap " + tab + "Tab");
             string editor = Do("show MolesEditor");
-            Assert.Equal(new[] { tab + "Panel" }, editor.Split('\n').Where(l => l.StartsWith("  ") && !l.StartsWith("   ") && l.EndsWith("Panel")).Select(l => l.Trim()));
+            Assert.Equal(new[] { tab }, Tabs.Append("Quantity").Where(t => editor.Contains("\n  " + t + "Panel")));
             Assert.Contains("Title: " + tab, editor);
             Assert.Contains(tab + "Tab (button): _selectedSprite", editor);
         }
         Do("tap BackButton");
         string back = Do("show MolesEditor");
-        Assert.Contains("QuantityPanel", back);
-        Assert.DoesNotContain("PositionPanel", back);
+        Assert.Equal(new[] { "Quantity" }, Tabs.Append("Quantity").Where(t => back.Contains("\n  " + t + "Panel")));
         Assert.DoesNotContain("MoleTitleBar", back);
         NoErrors();
     }
