@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MolesTests : AppTest
+public class MolesTests : AppTest, System.IDisposable
 {
     static readonly string[] Tabs = { "Position", "Rotation", "Scale", "Transparency", "Delete" };
     static MolesManager Moles => UnityEngine.Object.FindObjectOfType<MolesManager>();
@@ -27,8 +27,8 @@ public class MolesTests : AppTest
     /// <summary>Two moles: the first dragged to (100,50), the second new at the centre and selected.</summary>
     void TwoMoles() { Do("tap AddMoleButton"); Do("drag MoleOutline 0,0 100,50"); Taps("BackButton", "AddMoleButton"); }
 
-    /// <summary>No script threw on the way (the engine stand-in logs what it catches).</summary>
-    void NoErrors() => Assert.DoesNotContain("[Error]", Log.ToString());
+    /// <summary>After each test: no script threw on the way (the engine stand-in logs what it catches).</summary>
+    void System.IDisposable.Dispose() { string log = Log.ToString(); Dispose(); Assert.DoesNotContain("[Error]", log); }
 
     [Fact]
     public void OpeningTheCategoryShowsTheEditorWithItsTabsOffUntilAMoleExists()
@@ -39,7 +39,6 @@ public class MolesTests : AppTest
         Assert.Contains("AddMoleButton (button)", editor);
         Do("tap AddMoleButton");
         Assert.DoesNotContain("(button, off)", Do("show MoleTabs"));
-        NoErrors();
     }
 
     [Fact]
@@ -59,7 +58,6 @@ public class MolesTests : AppTest
         Assert.Equal("skin_004", DollCreatorManager.Instance.CurrentDoll.Skin.name);
         Assert.Equal(Mole.MoleType.Medium, Saved[0].Type);
         Assert.Contains("MoleImage: _moleMedium", Do("show Moles"));
-        NoErrors();
     }
 
     [Fact]
@@ -72,7 +70,6 @@ public class MolesTests : AppTest
         Assert.Contains("Check", Do("show MoleButton"));
         Do("tap Mole#2");
         Selected(1);
-        NoErrors();
     }
 
     [Fact]
@@ -90,7 +87,6 @@ public class MolesTests : AppTest
         Do("drag VerticalDragger 0,0 0,-300");
         At(0, -200, -300);
         Selected(0);
-        NoErrors();
     }
 
     [Fact]
@@ -106,7 +102,6 @@ public class MolesTests : AppTest
         Assert.Equal((.8f, .8f, .8f, .8f), (R(MoleAt(0).localScale.x), R(MoleAt(0).localScale.y), R(Saved[0].ScaleX), R(Saved[0].ScaleY)));
         Do("drag StretchDragger 0,0 0,30");
         Assert.Equal((.8f, 1.1f, .8f, 1.1f), (R(MoleAt(0).localScale.x), R(MoleAt(0).localScale.y), R(Saved[0].ScaleX), R(Saved[0].ScaleY)));
-        NoErrors();
     }
 
     [Fact]
@@ -121,7 +116,6 @@ public class MolesTests : AppTest
         Do("drag TransparencyDragger -25,0 25,0");
         Assert.Equal(128, ((Color32)Player.Find("MoleDark").GetComponent<Image>().color).a);
         Assert.Equal((128f, true), (R(Saved[0].MoleDarkTransparency), Saved[0].MoleDark));
-        NoErrors();
     }
 
     [Fact]
@@ -141,7 +135,6 @@ public class MolesTests : AppTest
         string back = Do("show MolesEditor");
         Assert.Equal(new[] { "Quantity" }, Tabs.Append("Quantity").Where(t => back.Contains("\n  " + t + "Panel")));
         Assert.DoesNotContain("MoleTitleBar", back);
-        NoErrors();
     }
 
     [Fact]
@@ -150,9 +143,7 @@ public class MolesTests : AppTest
         Open();
         TwoMoles();
         Taps("DeleteTab", "DeleteMoleButton");
-        Assert.Equal(1, Count(Do("show Moles"), "Mole(Clone)"));
-        Assert.Equal(1, Count(Do("show MoleButtons"), "MoleButton(Clone)"));
-        Assert.Single(Saved);
+        Assert.Equal((1, 1, 1), (Count(Do("show Moles"), "Mole(Clone)"), Count(Do("show MoleButtons"), "MoleButton(Clone)"), Saved.Length));
         At(0, 100, 50);
         Selected(0);
         Taps("DeleteTab", "DeleteMoleButton");
@@ -160,7 +151,6 @@ public class MolesTests : AppTest
         string screen = Do("show");
         foreach (string gone in new[] { "Mole(Clone)", "MoleButton(Clone)", "MoleOutline" }) Assert.DoesNotContain(gone, screen);
         foreach (string tab in Tabs) Assert.Contains(tab + "Tab (button, off)", screen);
-        NoErrors();
     }
 
     [Fact]
@@ -170,9 +160,7 @@ public class MolesTests : AppTest
         TwoMoles();
         Do("call DollCreatorManager.OpenSavePanel");
         Taps("DollButton", "EditButton", "MolesCategory");
-        Assert.Equal(2, Count(Do("show Moles"), "Mole(Clone)"));
-        Assert.Equal(2, Count(Do("show MoleButtons"), "MoleButton(Clone)"));
-        Assert.Equal(2, Saved.Length);
+        Assert.Equal((2, 2, 2), (Count(Do("show Moles"), "Mole(Clone)"), Count(Do("show MoleButtons"), "MoleButton(Clone)"), Saved.Length));
         At(0, 100, 50);
         At(1, 0, 0);
         Assert.Equal((.5f, .5f), (MoleAt(0).localScale.x, MoleAt(0).localScale.y));
@@ -184,6 +172,5 @@ public class MolesTests : AppTest
         Do("drag MoleOutline 0,0 -100,-50");
         At(1, -100, -50);
         At(0, 100, 50);
-        NoErrors();
     }
 }
