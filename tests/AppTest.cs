@@ -38,6 +38,14 @@ public abstract class AppTest : IDisposable
         File.WriteAllText(Path.Combine(Data, "DollData", id + ".JSON"), "{\"_id\":\"" + id + "\",\"_dollName\":\"" + name + "\",\"_picture\":\"" + picture.Replace("\\", "\\\\") + "\"}");
     }
 
+    /// <summary>A new doll from the female template, with the first-run tutorial closed.</summary>
+    protected void OpenFemaleDoll()
+    {
+        Do("tap NewDollButton");
+        Do("tap FemaleButton");
+        Do("tap CloseTutorialButton");
+    }
+
     protected void Prefs(string json) => File.WriteAllText(Path.Combine(Data, "PlayerPrefs.json"), json);
 
     public void Dispose()

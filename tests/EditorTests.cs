@@ -12,13 +12,6 @@ public class EditorTests : AppTest
     static string Parts() => string.Join(",", typeof(DollScriptableObject).GetProperties()
         .Where(p => typeof(UnityEngine.Object).IsAssignableFrom(p.PropertyType)).Select(p => (p.GetValue(Doll) as UnityEngine.Object)?.name));
 
-    void OpenFemaleDoll()
-    {
-        Do("tap NewDollButton");
-        Do("tap FemaleButton");
-        Do("tap CloseTutorialButton");
-    }
-
     /// <summary>The n-th item button (1-based, in the order `show` prints) that is free and not the current one.</summary>
     int FreeItem()
     {

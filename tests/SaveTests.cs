@@ -4,20 +4,13 @@ using Xunit;
 
 public class SaveTests : AppTest
 {
-    void NewFemaleDoll()
-    {
-        Do("tap NewDollButton");
-        Do("tap FemaleButton");
-        Do("tap CloseTutorialButton");
-    }
-
     static string OnlyRecord(string data) => Assert.Single(Directory.GetFiles(Path.Combine(data, "DollData")));
 
     [Fact]
     public void SavingWritesThePictureAndTheRecordThenListsTheDoll()
     {
         Start();
-        NewFemaleDoll();
+        OpenFemaleDoll();
         Do("tap EyelashesCategory");
         Do("tap ItemButton#2");
         Do("tap SaveButton");
@@ -36,7 +29,7 @@ public class SaveTests : AppTest
     public void ADollWithNoNameAsksForOneAndAnEmptyNameKeepsAsking()
     {
         Start();
-        NewFemaleDoll();
+        OpenFemaleDoll();
         Do("tap SaveButton");
         Do("tap DollButton");
         Do("type NameField");
@@ -55,7 +48,7 @@ public class SaveTests : AppTest
     public void ADollOpenedAgainFromTheListIsEditedAndSavedUnderItsId()
     {
         Start();
-        NewFemaleDoll();
+        OpenFemaleDoll();
         Do("tap EyelashesCategory");
         Do("tap ItemButton#2");
         Do("tap SaveButton");
