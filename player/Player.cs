@@ -116,15 +116,16 @@ public class Player
         EngineHost.Guard(() => handler.OnPointerClick(new PointerEventData { position = go.transform.position }));
     }
 
-    /// <summary>What a scene button's persistent listener does: calls a public method on the scene's component.</summary>
+    /// <summary>What a scene button does: calls a public method that the onClick of a Button in the open scenes calls.</summary>
     static void Call(string rest)
     {
         string[] words = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         int dot = words[0].LastIndexOf('.');
         string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
         string[] args = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
-        Component target = EngineHost.Roots.SelectMany(All).SelectMany(g => g.GetComponents<Component>())
-            .FirstOrDefault(c => c.GetType().Name == typeName) ?? throw new ArgumentException("no " + typeName + " in the scene");
+        object target = EngineHost.Roots.SelectMany(All).SelectMany(g => g.GetComponents<Button>()).SelectMany(b => EngineHost.Calls(b.onClick))
+            .FirstOrDefault(c => c.target is Component && c.target.GetType().Name == typeName && c.method == method).target
+            ?? throw new ArgumentException("no button calls " + words[0]);
         MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length) ?? throw new ArgumentException("no " + typeName + "." + method + " taking " + args.Length);
         object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();

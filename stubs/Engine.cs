@@ -203,6 +203,7 @@ namespace UnityEngine
         }
 
         public static void LoadScene(string name) => Engine.LoadScene(name);
+        public static IEnumerable<(object target, string method)> Calls(UnityEngine.Events.UnityEventBase e) => e.Calls();
         public static void Frame() => Engine.Frame();
         public static int FrameCount => Engine.FrameCount;
         public static IEnumerable<GameObject> Roots => Engine.Objects.Where(g => !g.m_Destroyed && g.transform.parent == null).ToList();

@@ -18,6 +18,11 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => ClearRuntime();
         internal abstract void ClearRuntime();
+        internal abstract IEnumerable<Delegate> Runtime { get; }
+
+        /// <summary>What the event calls: the scene-wired calls, then the listeners code added (target, method name).</summary>
+        internal IEnumerable<(object target, string method)> Calls() =>
+            Persistent.Select(p => ((object)p.target, p.method)).Concat(Runtime.Select(d => (d.Target, d.Method.Name)));
 
         /// <summary>Wires a call as a scene file would (the player's part).</summary>
         public void AddPersistentListener(Object target, string method, params object[] args) => Persistent.Add((target, method, args));
@@ -46,6 +51,7 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction> _calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => _calls.Add(call);
         internal override void ClearRuntime() => _calls.Clear();
+        internal override IEnumerable<Delegate> Runtime => _calls;
 
         public void Invoke()
         {
@@ -59,6 +65,7 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
         internal override void ClearRuntime() => _calls.Clear();
+        internal override IEnumerable<Delegate> Runtime => _calls;
 
         public void Invoke(T0 arg0)
         {

@@ -117,6 +117,20 @@ public class ListTests : AppTest
     }
 
     [Fact]
+    public void CallReachesOnlyWhatAButtonCallsSoPremiumStaysUnpaid()
+    {
+        for (int i = 0; i < 8; i++) SaveDoll("d" + i, "Doll " + i);
+        Start();
+        Do("tap PremiumButton");
+        Assert.Contains("! no button calls PremiumManager.OnPurchaseCompleted", Do("call PremiumManager.OnPurchaseCompleted True paid"));
+        Assert.Contains("! no button calls DollifyManager.set_Premium", Do("call DollifyManager.set_Premium True"));
+        Assert.DoesNotContain("Purchase Completed!", Do("show"));
+        Do("tap CloseButton");
+        Do("tap NewDollButton");
+        Assert.DoesNotContain("GenderScreen", Do("show"));
+    }
+
+    [Fact]
     public void AtTheFreeLimitThePlusButtonOffersPremiumInstead()
     {
         for (int i = 0; i < 8; i++) SaveDoll("d" + i, "Doll " + i);
