@@ -50,7 +50,7 @@ public class EditorTests : AppTest
         OpenFemaleDoll();
         Do("tap EyesCategory");
         string row = Do("show RowOne");
-        Assert.Equal(2, row.Split("ItemButton(Clone)").Length - 1);
+        Assert.Equal(3, row.Split("ItemButton(Clone)").Length - 1);
         Assert.Contains("Button (button, off)", row);
         string bar = Do("show Categories");
         Assert.Contains("EyesCategory (button, off)", bar);
@@ -58,9 +58,8 @@ public class EditorTests : AppTest
     }
 
     [Fact]
-    public void PickingAnItemChangesTheDollInEveryPanel()
+    public void AFreeUserPicksAnotherItemInEveryPanel()
     {
-        Prefs("{\"Premium\":1}");
         Start();
         OpenFemaleDoll();
         foreach (string category in new[] { "Skin", "Eyes", "Eyelashes", "Eyebrows", "Mouth", "Hair", "Outfit", "Sweater", "Glasses", "Necklace", "Earrings", "Freckles", "Filters", "Background" })
@@ -109,7 +108,7 @@ public class EditorTests : AppTest
         Do("tap ItemButton#2");
         Assert.Equal("haircol_02", Doll.HairstyleColor.name);
         Do("tap ColorButton");
-        Assert.Equal(2, Do("show RowOne").Split("ItemButton(Clone)").Length - 1);
+        Assert.Equal(3, Do("show RowOne").Split("ItemButton(Clone)").Length - 1);
         Assert.Contains("HairCategory (button, off)", Do("show Categories"));
     }
 
@@ -123,6 +122,33 @@ public class EditorTests : AppTest
         Assert.True(Doll.NecklaceBelow);
         Do("tap NecklacePositionButton");
         Assert.False(Doll.NecklaceBelow);
+    }
+
+    [Fact]
+    public void TheFrecklesColourButtonOpensTheirTransparencyAndADragStoresIt()
+    {
+        Start();
+        OpenFemaleDoll();
+        Do("tap FrecklesCategory");
+        Do("tap freckles_01_icon");
+        Do("tap ColorButton");
+        Do("tap CloseColorTutorialButton");
+        Assert.Contains("FrecklesTransparencyPanel", Do("show"));
+        Do("drag FrecklesDragger 0,0 10000,0");
+        Assert.Equal((true, 1f, 1f), (Doll.FrecklesMaskActive, Doll.FrecklesTransparency, Doll.FrecklesMaskTransparency));
+    }
+
+    [Fact]
+    public void ASkinChangeKeepsTheMouthAtItsPlaceAndFree()
+    {
+        Start();
+        OpenFemaleDoll();
+        Do("tap ItemButton#2");
+        Do("tap MouthCategory");
+        Do("tap mouth_03_icon");
+        Do("tap SkinCategory");
+        Do("tap ItemButton#1");
+        Assert.Equal(("skin_001", "mouth_02", false), (Doll.Skin.name, Doll.Mouth.name, Doll.Mouth.IsPremium));
     }
 
     [Fact]

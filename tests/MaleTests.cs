@@ -65,6 +65,8 @@ public class MaleTests : AppTest
         DollMouthColorScriptableObject mouth = Resources.Load<SkinScriptableObject>("Skins/male_skin_006").MouthColor;
         Assert.Equal((Color32)mouth.Main, Tint("MaleMouthMain"));
         Assert.Equal((Color32)mouth.Outlines, Tint("MaleMouthOutlines"));
+        Do("tap ItemButton#2");
+        Assert.Equal((Color32)Resources.Load<SkinScriptableObject>("Skins/male_skin_007").MouthColor.Main, Tint("MaleMouthMain"));
         Assert.Contains("BeardsCategory", Do("show Categories"));
 
         Start();
