@@ -270,8 +270,6 @@ public class MolesManager : MonoBehaviour
 
         //Set the mole index
         int index = MoleObjectsList.Count - 1;
-        // The controller index equals the list position only until a mole before it is deleted,
-        // because DeleteMole does not renumber the remaining controllers.
         controller.Index = index;
         controller.Manager = this;
 
@@ -880,6 +878,9 @@ public class MolesManager : MonoBehaviour
         //Delete the Mole from the array
         MolesList.Remove(_currentMole);
         MoleObjectsList.Remove(_currentMoleObject);
+        //Each remaining mole's controller holds its list position again
+        for (int i = 0; i < MoleObjectsList.Count; i++)
+            MoleObjectsList[i].GetComponent<MolesController>().Index = i;
 
         //Destroy the current mole
         Destroy(_currentMoleObject);

@@ -154,6 +154,17 @@ public class MolesTests : AppTest, System.IDisposable
     }
 
     [Fact]
+    public void AfterTheFirstMoleIsDeletedTappingTheOtherSelectsIt()
+    {
+        Open();
+        TwoMoles();
+        Taps("BackButton", "MoleButton", "DeleteTab", "DeleteMoleButton");
+        At(0, 0, 0);
+        Assert.DoesNotContain("[Error]", Do("tap Mole"));
+        Selected(0);
+    }
+
+    [Fact]
     public void ASavedDollsMolesComeBackAndCanBeSelectedAndChanged()
     {
         Open();
