@@ -94,7 +94,8 @@ namespace UnityEngine.Networking
                 while ((read = await stream.ReadAsync(buffer)) > 0)
                 {
                     data.Write(buffer, 0, read);
-                    if (total > 0) op.Fraction = Math.Min(0.99f, (float)data.Length / total);
+                    // Below 0.99 while reading: as in the engine, 0.99 and up means the handler holds the data.
+                    if (total > 0) op.Fraction = Math.Min(0.98f, (float)data.Length / total);
                 }
                 downloadHandler?.Complete(data.ToArray());
                 op.Fraction = 1f;
