@@ -246,9 +246,9 @@ public class AssetBundleManager : MonoBehaviour
             // so fast downloads never fire it.
             var waitBeforeShowingProgress = StartCoroutine(WaitBeforeShowingProgress());
             
-            // The loop ends when progress reaches 0.99, on a network or HTTP error, or after
+            // The loop ends when the request is done, on a network or HTTP error, or after
             // ERROR_WITHOUT_CHANGE seconds with no progress.
-            while (downloadOperation.progress < 0.99f && !www.isNetworkError && !www.isHttpError && timeWithoutProgressChange < ERROR_WITHOUT_CHANGE)
+            while (!downloadOperation.isDone && !www.isNetworkError && !www.isHttpError && timeWithoutProgressChange < ERROR_WITHOUT_CHANGE)
             {
                 // Stalled time builds up only while progress is unchanged, and any change resets
                 // it.
@@ -298,9 +298,16 @@ public class AssetBundleManager : MonoBehaviour
                 //Get the downloaded AssetBundle
                 AssetBundle pT = DownloadHandlerAssetBundle.GetContent(www);
                 _assetBundles[(int)pAssetBundleType] = pT;
-                Debug.Log("bundle count:" + pT.GetAllAssetNames().Length);
+                if (pT == null)
+                {
+                    _downloadError = true;
+                }
+                else
+                {
+                    Debug.Log("bundle count:" + pT.GetAllAssetNames().Length);
 
-                PlayerPrefs.SetInt(prefNameBuilder.ToString(), currentVersion);
+                    PlayerPrefs.SetInt(prefNameBuilder.ToString(), currentVersion);
+                }
                 
             }
         }
@@ -327,9 +334,9 @@ public class AssetBundleManager : MonoBehaviour
         assetBundleSavePath = System.IO.Path.Combine(assetBundleSavePath, _assetBundleLocalNames[(int)pAssetBundleType]);
 
         // The key looks like "BeardsSuccesfullyDownloadedVersion". The -1 default means a pack
-        // never downloaded is always fetched. The version is saved only after a successful load,
-        // so a failed pack is fetched again next time.
-        if (PlayerPrefs.GetInt(prefNameBuilder.ToString(), -1) < currentVersion)
+        // never downloaded is always fetched, and so is one whose cached file is gone. The version
+        // is saved only after a successful load, so a failed pack is fetched again next time.
+        if (PlayerPrefs.GetInt(prefNameBuilder.ToString(), -1) < currentVersion || !System.IO.File.Exists(assetBundleSavePath))
         {
             assetBundleAddress = _assetBundleAddressesDevelopment[(int)pAssetBundleType];
             
@@ -358,7 +365,7 @@ public class AssetBundleManager : MonoBehaviour
 
                 _onDownloadStarted();
 
-                while (downloadOperation.progress < 0.99f && !www.isNetworkError && !www.isHttpError && timeWithoutProgressChange < ERROR_WITHOUT_CHANGE)
+                while (!downloadOperation.isDone && !www.isNetworkError && !www.isHttpError && timeWithoutProgressChange < ERROR_WITHOUT_CHANGE)
                 {
                     if (System.Math.Abs(downloadOperation.progress - previousProgress) < Mathf.Epsilon)
                     {
@@ -397,15 +404,21 @@ public class AssetBundleManager : MonoBehaviour
                     //Load the AssetBundle from the downloaded file
                     AssetBundle pT = AssetBundle.LoadFromFile(assetBundleSavePath);
                     _assetBundles[(int)pAssetBundleType] = pT;
-                    Debug.Log("bundle count:" + pT.GetAllAssetNames().Length);
+                    if (pT == null)
+                    {
+                        _downloadError = true;
+                    }
+                    else
+                    {
+                        Debug.Log("bundle count:" + pT.GetAllAssetNames().Length);
 
-                    PlayerPrefs.SetInt(prefNameBuilder.ToString(), currentVersion);
+                        PlayerPrefs.SetInt(prefNameBuilder.ToString(), currentVersion);
+                    }
                 }
             }
         }
         else
         {
-            _downloadError = false;
             // A cached file is loaded from disk with no network request.
             AssetBundle pT = AssetBundle.LoadFromFile(assetBundleSavePath);
             _assetBundles[(int)pAssetBundleType] = pT;

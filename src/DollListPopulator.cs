@@ -47,10 +47,12 @@ public class DollListPopulator : MonoBehaviour
 
     /// <summary>
     /// Child 0 of the container is skipped on the assumption it is the fixed new-avatar entry; old
-    /// doll buttons are only deactivated, not destroyed, before new ones are added.
+    /// doll buttons are deactivated and destroyed with their pictures, and a fill still running is
+    /// stopped, before new ones are added.
     /// </summary>
     public void RefillList()
     {
+        StopAllCoroutines();
         int _childs = _buttonsContainerTransform.childCount;
         for (int i = 0; i < _childs - 1; ++i)
         {
@@ -58,6 +60,9 @@ public class DollListPopulator : MonoBehaviour
             DollAvatarButtonLoaded _buttonScript = _child.GetComponent<DollAvatarButtonLoaded>();
             _buttonScript.onClick.RemoveAllListeners();
             _child.SetActive(false);
+            if (_buttonScript.DollImage.sprite != null)
+                Destroy(_buttonScript.DollImage.sprite.texture);
+            Destroy(_child);
             Debug.Log("Removed all listeners from button: " + _buttonScript.gameObject.name + " + " + i);
         }
         _buttonObjects.Clear();

@@ -72,7 +72,7 @@ public class NotificationPopup : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (_container.activeSelf && Input.GetKeyDown(KeyCode.Escape))
         {
             OnOkButtonPressed();
         }

@@ -180,6 +180,11 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("StopCoroutine(null)");
             routine.Done = true;
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine c in Engine.Coroutines) if (c.Owner == this) c.Done = true;
+        }
     }
 
     public class Transform : Component, IEnumerable

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +50,11 @@ public class BundleTests : AppTest
         Assert.DoesNotContain("Failed all asset bundles download", Do("call DollListManager.SelectDoll Templates/template_male"));
         Assert.True(editorOpened);
         Assert.True(UnityEngine.Object.FindObjectOfType<DollCreatorManager>() != null);
+
+        // The first pack's file is gone: it is asked for again, and its failure is not hidden by the cached packs after it.
+        File.Delete(Path.Combine(Data, "AssetBundles", "beards"));
+        Start();
+        Assert.Contains("Failed all asset bundles download", Do("call DollListManager.SelectDoll Templates/template_male"));
     }, () => { BundleServer.Start(); return BundleServer.HostMap; });
 
     [Fact]
@@ -62,5 +69,25 @@ public class BundleTests : AppTest
         Assert.Contains("NewDollButton", screen);
         foreach (string type in Types)
             Assert.Equal(-1, PlayerPrefs.GetInt(type + "SuccesfullyDownloadedVersion", -1));
+
+        // A server that answers with a file that is no bundle fails the same way.
+        string map = ClosedPort();
+        var server = new HttpListener();
+        server.Prefixes.Add("http://" + map.Split('=')[1] + "/");
+        server.Start();
+        Task.Run(async () =>
+        {
+            try { while (true) (await server.GetContextAsync()).Response.Close(Encoding.ASCII.GetBytes("no bundle"), false); }
+            catch (Exception) { } // the listener closed
+        });
+        try
+        {
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", map);
+            Start();
+            Do("call DollListManager.SelectDoll Templates/template_male");
+            Assert.Contains("FailedDownloadPanel", Do("show Overlay"));
+            Assert.Equal(-1, PlayerPrefs.GetInt("BeardsSuccesfullyDownloadedVersion", -1));
+        }
+        finally { server.Close(); }
     }, ClosedPort);
 }

@@ -34,8 +34,11 @@ public class ListTests : AppTest
         SaveDoll("a1", "Anna");
         SaveDoll("b2", "Bella");
         Start();
+        Texture2D[] pictures = UnityEngine.Object.FindObjectsOfType<DollAvatarButtonLoaded>().Select(b => b.DollImage.sprite.texture).ToArray();
         Do("tap DollButton");
         Do("tap DeleteButton");
+        Assert.Equal(2, Player.Find("DollList").transform.childCount);
+        Assert.All(pictures, picture => Assert.True(picture == null));
         Assert.False(File.Exists(Path.Combine(Data, "DollData", "a1.JSON")) && File.Exists(Path.Combine(Data, "DollData", "b2.JSON")));
         Assert.Single(Directory.GetFiles(Path.Combine(Data, "DollScreenshots")));
         string list = Do("show DollList");
