@@ -65,8 +65,8 @@ public class CustomBackgroundButton : MonoBehaviour
         Debug.Log("OPENING CAMERA");
 
         // When permission is still undecided, it is requested and then checked again straight
-        // away. If the check after the request is not Granted, nothing else happens and the
-        // loading overlay stays up.
+        // away. If the check after the request is not Granted, the overlay is hidden and the
+        // choice panel closed, as when there is no camera.
         if (NativeCamera.CheckPermission() == NativeCamera.Permission.ShouldAsk && NativeCamera.DeviceHasCamera())
         {
             NativeCamera.RequestPermission();
@@ -78,6 +78,11 @@ public class CustomBackgroundButton : MonoBehaviour
                 _rotatePicPlease = true;
                 // -1 leaves the maximum picture size to the plugin.
                 NativeCamera.TakePicture(callback, -1);
+            }
+            else
+            {
+                LoadingController.Instance.Hide();
+                _backgroundPanel.CloseChoice();
             }
         }
         else if (NativeCamera.CheckPermission() == NativeCamera.Permission.Granted && NativeCamera.DeviceHasCamera())
@@ -148,6 +153,12 @@ public class CustomBackgroundButton : MonoBehaviour
                 _rotatePicPlease = false;
             }
 
+            if (pTexture == null)
+            {
+                LoadingController.Instance.Hide();
+                yield break;
+            }
+
             Debug.Log("IMAGE LOADED");
             Debug.Log("Width: " + pTexture.width);
             Debug.Log("Height: " + pTexture.height);
@@ -210,7 +221,7 @@ public class CustomBackgroundButton : MonoBehaviour
         {
             for(int j = 0; j < pOriginal.height; j++)
             {
-                pNew.SetPixel(j, i, pOriginal.GetPixel(pOriginal.width - i, j));
+                pNew.SetPixel(j, i, pOriginal.GetPixel(pOriginal.width - 1 - i, j));
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -235,8 +236,9 @@ public class DollBackgroundPanel : DollEditPanel
 		Debug.Log("LOADING BACKGROUND FEATURE");
 		Debug.Log("Is doll using custom background? " + DollCreatorManager.Instance.CurrentDoll.UsingCustomBackground);
 		// Once this panel has shown a custom image, _overwriteCustom makes later feature loads
-		// apply the preset even while the doll's custom flag is still true.
-		if (!DollCreatorManager.Instance.CurrentDoll.UsingCustomBackground || _overwriteCustom)
+		// apply the preset even while the doll's custom flag is still true. A custom image whose
+		// file is gone also falls back to the preset.
+		if (!DollCreatorManager.Instance.CurrentDoll.UsingCustomBackground || _overwriteCustom || !File.Exists(DollCreatorManager.Instance.CurrentDoll.CustomBackgroundPath))
 		{
 			Debug.Log("Doll is using normal background");
 			var _backgroundSO = (BackgroundScriptableObject)pFeature;

@@ -107,8 +107,7 @@ public class DollButtonBox : MonoBehaviour
     {
         Debug.Log("Disabling check state");
         Debug.Log("Feature in button: " + EditButton.DollEditFeature);
-        // This throws if the button has no DollEditFeature assigned.
-        Debug.Log("Feature is premium? " + (EditButton.DollEditFeature.IsPremium).ToString());
+        Debug.Log("Feature is premium? " + (EditButton.DollEditFeature != null && EditButton.DollEditFeature.IsPremium).ToString());
 
         _shadow.SetActive(false);
         _check.SetActive(false);

@@ -546,8 +546,9 @@ public class DollCreatorManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every feature passed here is read through .ScriptableID. A null sweater, sweater colour, hat
-    /// colour or any other feature throws, and then the doll is not saved.
+    /// Every feature passed here is read through .ScriptableID. A null sweater, sweater colour or
+    /// hat colour, which LoadDoll allows, is saved as an empty ID; any other null feature throws,
+    /// and then the doll is not saved.
     /// </summary>
     private void FinishSaveDoll()
     {
@@ -582,8 +583,8 @@ public class DollCreatorManager : MonoBehaviour
             _currentDoll.HairstyleColor.ScriptableID,
             _currentDoll.Outfit.ScriptableID,
             _currentDoll.OutfitColor.ScriptableID,
-            _currentDoll.Sweater.ScriptableID,
-            _currentDoll.SweaterColor.ScriptableID,
+            _currentDoll.Sweater != null ? _currentDoll.Sweater.ScriptableID : "",
+            _currentDoll.SweaterColor != null ? _currentDoll.SweaterColor.ScriptableID : "",
             _currentDoll.Freckles.ScriptableID,
             _currentDoll.Glasses.ScriptableID,
             _currentDoll.Necklace.ScriptableID,
@@ -605,8 +606,8 @@ public class DollCreatorManager : MonoBehaviour
             _currentDoll.Beard.ScriptableID,
             _currentDoll.BeardColor.ScriptableID,
             _currentDoll.SecondaryOutfitColor.ScriptableID,
-            _currentDoll.SecondarySweaterColor.ScriptableID,
-            _currentDoll.HatColor.ScriptableID);
+            _currentDoll.SecondarySweaterColor != null ? _currentDoll.SecondarySweaterColor.ScriptableID : "",
+            _currentDoll.HatColor != null ? _currentDoll.HatColor.ScriptableID : "");
 
         if (doll == null)
         {

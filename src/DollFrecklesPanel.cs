@@ -302,7 +302,7 @@ public class DollFrecklesPanel : DollEditPanel
 
         Debug.Log("Position = " + finalPosition);
 
-        _frecklesTransparencyDragger.transform.localPosition = new Vector2(finalPosition, _frecklesTransparencyDragger.transform.position.y);
+        _frecklesTransparencyDragger.transform.localPosition = new Vector2(finalPosition, _frecklesTransparencyDragger.transform.localPosition.y);
     }
 
     public void ToggleMask(bool pToggle)

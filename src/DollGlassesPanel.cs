@@ -400,7 +400,7 @@ public class DollGlassesPanel : DollEditPanel
         else
         {
             _linearlightImage.enabled = false;
-            _softlightImage.sprite = pSoftlightSprite;
+            _linearlightImage.sprite = pLinearlightSprite;
         }
 
         if (pMultiplySprite != null)
@@ -411,7 +411,7 @@ public class DollGlassesPanel : DollEditPanel
         else
         {
             _multiplyImage.enabled = false;
-            _softlightImage.sprite = pSoftlightSprite;
+            _multiplyImage.sprite = pMultiplySprite;
         }
     }
 

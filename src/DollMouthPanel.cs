@@ -315,10 +315,10 @@ public class DollMouthPanel : DollEditPanel
                         }
                     }
                 }
-                else
+                else if (_mouthsList[i].FemaleObject)
                 {
-                    // Reached when a mouth with no skin list comes before any match. That mouth is
-                    // loaded, and the search stops.
+                    // Reached when a female mouth with no skin list comes before any match. That
+                    // mouth is loaded, and the search stops.
                     LoadFeature(_mouthsList[i]);
                     i = _mouthsList.Length;
                     break;

@@ -414,8 +414,8 @@ public class DollOutfitPanel : DollEditPanel
             Sprite primaryOutfitHighlights = Resources.Load<Sprite>(outfitToLoad.OutfitHighlights);
             Sprite primaryOutfitOutlines = Resources.Load<Sprite>(outfitToLoad.OutfitOutlines);
             Sprite primaryOutfitTextures = Resources.Load<Sprite>(outfitToLoad.OutfitTextures);
-            // This multiply-texture sprite is loaded here but not passed to ChangeOutfitFemaleNew,
-            // which has no parameter for it.
+            // ChangeOutfitFemaleNew has no parameter for this multiply-texture sprite, so it is
+            // applied after that call.
             Sprite primaryOutfitMultiplyTexture = Resources.Load<Sprite>(outfitToLoad.OutfitMultiplyTexture);
             Sprite primaryOutfitStill = Resources.Load<Sprite>(outfitToLoad.OutfitStill);
 
@@ -449,6 +449,9 @@ public class DollOutfitPanel : DollEditPanel
                                         secondaryOutfitOutlines,
                                         secondaryOutfitTextures,
                                         secondaryOutfitStill);
+            PrimaryMultiplyTextureImageFemale.sprite = primaryOutfitMultiplyTexture;
+            PrimaryMultiplyTextureImageFemale.enabled = primaryOutfitMultiplyTexture != null;
+            PrimaryMultiplyTextureImageFemale.GetComponent<BlendModeEffect>().enabled = primaryOutfitMultiplyTexture != null;
 
         }
 
@@ -517,6 +520,7 @@ public class DollOutfitPanel : DollEditPanel
 		public void ReorderOutfitObjects(int orderType)
 		{
         _currentOutfitOrder = orderType;
+        ResetSiblingIndex();
 
         switch (orderType)
         {

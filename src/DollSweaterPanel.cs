@@ -64,6 +64,9 @@ public class DollSweaterPanel : DollOutfitPanel
 
             ChangeOutfitFemaleNew(outfitSkin, outfitMain, outfitShadows, outfitDarker, outfitHighlights, outfitOutlines, outfitTextures, outfitStill,
                 secondaryOutfitSkin, secondaryOutfitMain, secondaryOutfitShadows, secondaryOutfitDarker, secondaryOutfitHighlights, secondaryOutfitOutlines, secondaryOutfitTextures, secondaryOutfitStill);
+            PrimaryMultiplyTextureImageFemale.sprite = outfitMultiplyTexture;
+            PrimaryMultiplyTextureImageFemale.enabled = outfitMultiplyTexture != null;
+            PrimaryMultiplyTextureImageFemale.GetComponent<BlendModes.BlendModeEffect>().enabled = outfitMultiplyTexture != null;
         }
         else if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male)
         {

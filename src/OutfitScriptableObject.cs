@@ -146,6 +146,10 @@ public class OutfitScriptableObject : DollFeatureScriptableObject
             SecondaryOutfitTextures = (pathSecondary + nameSecondary) + "_texture";
             SecondaryOutfitMultiplyTexture = (pathSecondary + nameSecondary) + "_multiply_texture";
             SecondaryOutfitStill = (pathSecondary + nameSecondary) + "_still";
+            if (!_customSecondarySkin.Equals(""))
+                SecondaryOutfitSkin = commonAssetsPath + _customSecondarySkin + "_skin";
+            if (!_customSecondaryStill.Equals(""))
+                SecondaryOutfitStill = commonAssetsPath + _customSecondaryStill + "_still";
         }
         else
         {
@@ -186,6 +190,10 @@ public class OutfitScriptableObject : DollFeatureScriptableObject
             SecondaryOutfitTextures = nameSecondary + "_texture";
             SecondaryOutfitMultiplyTexture = nameSecondary + "_multiply_texture";
             SecondaryOutfitStill = nameSecondary + "_still";
+            if (!_customSecondarySkin.Equals(""))
+                SecondaryOutfitSkin = _customSecondarySkin + "_skin";
+            if (!_customSecondaryStill.Equals(""))
+                SecondaryOutfitStill = _customSecondaryStill + "_still";
         }
     }
     #region GETTERS and SETTERS

@@ -252,6 +252,7 @@ namespace UnityEngine
             Engine.FrameCount = 0;
             Resources.Clear();
             PlayerPrefs.Reload();
+            NativeCamera.Reset();
             Time.Reset();
             Errors.Clear();
         }

@@ -73,11 +73,14 @@ public static class NativeCamera
     public delegate void CameraCallback(string path);
 
     static Permission _permission = Permission.ShouldAsk;
+    /// <summary>The user's answer when asked: allows the camera, unless a test says otherwise.</summary>
+    internal static Permission Answer = Permission.Granted;
     internal static CameraCallback Pending;
 
     public static Permission CheckPermission() => _permission;
-    /// <summary>The user allows the camera when asked.</summary>
-    public static Permission RequestPermission() => _permission = Permission.Granted;
+    public static Permission RequestPermission() => _permission = Answer;
+    /// <summary>A fresh install: the camera is not asked for yet.</summary>
+    internal static void Reset() { _permission = Permission.ShouldAsk; Answer = Permission.Granted; }
     public static bool DeviceHasCamera() => true;
 
     public static Permission TakePicture(CameraCallback callback, int maxSize = -1)

@@ -103,6 +103,19 @@ public class BackgroundTests : AppTest
     }
 
     [Fact]
+    public void DenyingTheCameraClosesTheChoiceAndTheLoadingScreen()
+    {
+        OpenBackgrounds();
+        NativeCamera.Answer = NativeCamera.Permission.Denied;
+        Do("tap CustomBackgroundButton");
+        Do("tap CameraButton");
+        string screen = Do("show");
+        Assert.DoesNotContain("LoadingScreen", screen);
+        Assert.DoesNotContain("ChoiceModal", screen);
+        Assert.Contains("Background: 01_bg", screen);
+    }
+
+    [Fact]
     public void DragAndPinchMoveAndScaleOnlyACustomBackground()
     {
         OpenBackgrounds();
@@ -169,5 +182,23 @@ public class BackgroundTests : AppTest
         Do("tap BackgroundCategory");
         Do("tap ColorButton");
         Assert.Equal(2f, Player.Find("BlurSlider").GetComponent<Slider>().value);
+    }
+
+    [Fact]
+    public void ACustomBackgroundWhoseFileIsGoneReopensOnItsPreset()
+    {
+        OpenBackgrounds();
+        PickFromGallery();
+        Do("tap CloseBackgroundTutorialButton");
+        Do("tap RotateButton");
+        Do("call DollCreatorManager.OpenSavePanel");
+        File.Delete(Assert.Single(Directory.GetFiles(Saved)));
+        Do("tap DollButton");
+        Do("tap EditButton");
+        Assert.Empty(EngineHost.Errors);
+        Assert.Contains("Background: 01_bg", Do("show Doll"));
+        Assert.Equal((false, 0f), (Doll.UsingCustomBackground, Background.rotation.eulerAngles.z));
+        Do("tap BackgroundCategory");
+        Assert.DoesNotContain("RotateButton", Do("show Tools"));
     }
 }

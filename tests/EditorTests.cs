@@ -129,13 +129,29 @@ public class EditorTests : AppTest
     {
         Start();
         OpenFemaleDoll();
+        Player.Find("Editor").transform.localPosition = new Vector3(0, -700, 0); // below the doll, as on a screen
         Do("tap FrecklesCategory");
         Do("tap freckles_01_icon");
         Do("tap ColorButton");
         Do("tap CloseColorTutorialButton");
         Assert.Contains("FrecklesTransparencyPanel", Do("show"));
+        Assert.Equal(0f, Player.Find("FrecklesDragger").transform.localPosition.y);
         Do("drag FrecklesDragger 0,0 10000,0");
         Assert.Equal((true, 1f, 1f), (Doll.FrecklesMaskActive, Doll.FrecklesTransparency, Doll.FrecklesMaskTransparency));
+    }
+
+    [Fact]
+    public void AnOutfitAndASweaterShowTheirMultiplyTexture()
+    {
+        Start();
+        OpenFemaleDoll();
+        Assert.Contains("PrimaryOutfitMultiplyTextureFemale: outfit_01_primary_multiply_texture", Do("show FemaleOutfit"));
+        Do("tap OutfitCategory");
+        Do("tap outfit_03_icon");
+        Assert.Contains("PrimaryOutfitMultiplyTextureFemale: outfit_03_primary_multiply_texture", Do("show FemaleOutfit"));
+        Do("tap SweaterCategory");
+        Do("tap sweater_01_icon");
+        Assert.Contains("PrimaryMultiplyTextureImageFemale: sweater_01_primary_multiply_texture", Do("show FemaleSweater"));
     }
 
     [Fact]
