@@ -76,8 +76,8 @@ public class DraggablePosition : MonoBehaviour, IBeginDragHandler, IDragHandler,
     public void OnDrag(PointerEventData eventData)
     {
         Vector3 newPos = _rect.localPosition;
-        float posX = _rect.localPosition.x;
-        float posY = _rect.localPosition.y;
+        float posX = _rect.position.x;
+        float posY = _rect.position.y;
 
 
         // A vertical handle follows only the pointer's y, a horizontal one only its x.

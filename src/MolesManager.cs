@@ -337,9 +337,9 @@ public class MolesManager : MonoBehaviour
 
         //Set the mask of mole
         moleMediumDark.SetActive(pMole.MoleDark);
-        // Casting the 0-1 float channels to byte turns any value below 1 into 0, so only alpha
-        // keeps its saved value.
-        moleDarkMaskImage.color = new Color32((byte)moleDarkMaskImage.color.r, (byte)moleDarkMaskImage.color.g, (byte)moleDarkMaskImage.color.b, (byte)pMole.MoleDarkTransparency);
+        // The mask keeps its own colour; only alpha takes the saved value.
+        Color32 maskColor = moleDarkMaskImage.color;
+        moleDarkMaskImage.color = new Color32(maskColor.r, maskColor.g, maskColor.b, (byte)pMole.MoleDarkTransparency);
        
         //Set the mole appearance
         FixMolesColor();

@@ -34,7 +34,9 @@ public class MolesQuantityPanel : MolesPanel
     {
         var newMoleButton = Instantiate(_moleButtonPrefab, _moleButtonsContainer);
         newMoleButton.GetComponent<MolesButton>().SetValues(pMoleIndex, this);
-        _currentButton = newMoleButton.GetComponent<MolesButton>();
+        // Only the selected mole's button becomes current, and so the one shown clicked.
+        if (MolesManager.MoleObjectsList[pMoleIndex] == MolesManager.CurrentMoleObject)
+            _currentButton = newMoleButton.GetComponent<MolesButton>();
         _moleButtons.Add(newMoleButton); ;
     }
 

@@ -50,8 +50,8 @@ public class ScaleDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     public void OnDrag(PointerEventData eventData)
     {
         Vector3 newPos = _rect.localPosition;
-        float posX = _rect.localPosition.x;
-        float posY = _rect.localPosition.y;
+        float posX = _rect.position.x;
+        float posY = _rect.position.y;
 
         // Scale moves along x and stretch along y.
         if (_scaleType == ScaleType.scale)
@@ -153,8 +153,8 @@ public class ScaleDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
         float proportion = 0;
 
-        // Places the handle from the difference of axes: x 1.3 and y 1 give 0.8, above the middle.
-        if (scale.x > scale.y)
+        // Places the handle from the difference of axes: y 1.3 and x 1 give 0.8, above the middle.
+        if (scale.y > scale.x)
         {
             proportion = 0.5f + difference;
         } else

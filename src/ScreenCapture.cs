@@ -511,6 +511,9 @@ public class ScreenCapture : MonoBehaviour
 
                     _screenshotOutfitLayersFemale.SetActive(true);
                     _screenshotOutfitLayersMale.SetActive(false);
+                    // The outfit layers take the order the creator's outfit has.
+                    ResetOrder();
+                    ReorderOutfit(pOutfitOrder);
 
                     //Fixing outfit!
 
@@ -1517,11 +1520,12 @@ public class ScreenCapture : MonoBehaviour
                     _screenshotMaleMouthLayers.SetActive(true);
 
 
-                    // For the black mouth layer, the sprite is copied only while the source is
-                    // enabled. Its colour is copied below in either case.
+                    // For the black mouth layer, the sprite is copied and the layer shown only while
+                    // the source is enabled. Its colour is copied below in either case.
                     if (_currentMaleMouthBlack.enabled == true)
                     {
                         _screenshotMaleMouthBlack.sprite = _currentMaleMouthBlack.sprite;
+                        _screenshotMaleMouthBlack.enabled = true;
                     }
 
                     else 
@@ -2175,6 +2179,10 @@ public class ScreenCapture : MonoBehaviour
     /// </summary>
     void GenerateMoles()
     {
+        // The moles of an earlier capture go first, so each picture has only the current ones.
+        foreach (Transform oldMole in _molesMask)
+            Destroy(oldMole.gameObject);
+
         // For any gender other than these two, the mask keeps whatever sprite it had before.
         switch (DollCreatorManager.Instance.CurrentDoll.DollGender)
         {
@@ -2229,7 +2237,8 @@ public class ScreenCapture : MonoBehaviour
             // The dark overlay is shown only for moles flagged MoleDark. Its alpha comes from
             // MoleDarkTransparency.
             moleDarkImage.gameObject.SetActive(mole.MoleDark);
-            moleDarkImage.color = new Color32((byte)moleDarkImage.color.r,(byte)moleDarkImage.color.g,(byte)moleDarkImage.color.b,(byte)mole.MoleDarkTransparency);
+            Color32 darkColor = moleDarkImage.color;
+            moleDarkImage.color = new Color32(darkColor.r,darkColor.g,darkColor.b,(byte)mole.MoleDarkTransparency);
             FixSprite(mole.Type,moleImage);
         }
     }

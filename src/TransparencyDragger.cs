@@ -35,8 +35,8 @@ public class TransparencyDragger : MonoBehaviour, IBeginDragHandler, IDragHandle
     public void OnDrag(PointerEventData eventData)
     {
         Vector3 newPos = _rect.localPosition;
-        float posX = _rect.localPosition.x;
-        float posY = _rect.localPosition.y;
+        float posX = _rect.position.x;
+        float posY = _rect.position.y;
 
         // Only x follows the pointer; y keeps its current value.
         posX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;

@@ -76,6 +76,8 @@ public class MolesTests : AppTest, System.IDisposable
     public void DraggingTheOutlineOrTheAxisHandlesMovesTheMoleAndItsRecord()
     {
         Open();
+        // The editor sits away from the screen's origin: the axis handles keep to their lines.
+        Player.Find("MolesEditor").transform.localPosition = new Vector3(300, -600, 0);
         Do("tap AddMoleButton");
         Do("drag MoleOutline 0,0 100,50");
         At(0, 100, 50);
@@ -87,6 +89,7 @@ public class MolesTests : AppTest, System.IDisposable
         Do("drag VerticalDragger 0,0 0,-300");
         At(0, -200, -300);
         Selected(0);
+        Assert.Equal((0f, 0f), (R(Player.Find("HorizontalDragger").transform.localPosition.y), R(Player.Find("VerticalDragger").transform.localPosition.x)));
     }
 
     [Fact]
@@ -102,6 +105,13 @@ public class MolesTests : AppTest, System.IDisposable
         Assert.Equal((.8f, .8f, .8f, .8f), (R(MoleAt(0).localScale.x), R(MoleAt(0).localScale.y), R(Saved[0].ScaleX), R(Saved[0].ScaleY)));
         Do("drag StretchDragger 0,0 0,30");
         Assert.Equal((.8f, 1.1f, .8f, 1.1f), (R(MoleAt(0).localScale.x), R(MoleAt(0).localScale.y), R(Saved[0].ScaleX), R(Saved[0].ScaleY)));
+        Taps("RotationTab", "ScaleTab");
+        Assert.Equal(30f, R(Player.Find("StretchDragger").transform.localPosition.y));
+        // Away from the screen's origin, each handle keeps to its line on the axis it does not drive.
+        Player.Find("ScalePanel").transform.localPosition = new Vector3(300, -600, 0);
+        Do("drag ScaleDragger 300,-600 310,-600");
+        Do("drag StretchDragger 300,-600 300,-580");
+        Assert.Equal((0f, 0f), (R(Player.Find("ScaleDragger").transform.localPosition.y), R(Player.Find("StretchDragger").transform.localPosition.x)));
     }
 
     [Fact]
@@ -116,6 +126,9 @@ public class MolesTests : AppTest, System.IDisposable
         Do("drag TransparencyDragger -25,0 25,0");
         Assert.Equal(128, ((Color32)Player.Find("MoleDark").GetComponent<Image>().color).a);
         Assert.Equal((128f, true), (R(Saved[0].MoleDarkTransparency), Saved[0].MoleDark));
+        Player.Find("TransparencyPanel").transform.localPosition = new Vector3(0, -600, 0);
+        Do("drag TransparencyDragger 25,-600 0,-600");
+        Assert.Equal(0f, R(Player.Find("TransparencyDragger").transform.localPosition.y));
     }
 
     [Fact]
@@ -162,6 +175,16 @@ public class MolesTests : AppTest, System.IDisposable
         At(0, 0, 0);
         Assert.DoesNotContain("[Error]", Do("tap Mole"));
         Selected(0);
+    }
+
+    [Fact]
+    public void AfterADeleteTheSelectedMolesButtonIsTheOneChecked()
+    {
+        Open();
+        TwoMoles();
+        Taps("BackButton", "AddMoleButton", "DeleteTab", "DeleteMoleButton");
+        Selected(0);
+        Assert.Equal(new[] { true, false }, Do("show MoleButtons").Split("MoleButton(Clone)").Skip(1).Select(b => b.Contains("Check")));
     }
 
     [Fact]

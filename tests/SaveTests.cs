@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SaveTests : AppTest
@@ -23,6 +24,19 @@ public class SaveTests : AppTest
         string list = Do("show DollList");
         Assert.Contains("DollName: My Doll", list);
         Assert.Contains("DollImage: picture 1080x1080", list);
+    }
+
+    [Fact]
+    public void TwoTapsOnSaveAtOncePutEachMoleInThePictureOnce()
+    {
+        Start();
+        OpenFemaleDoll();
+        foreach (string name in new[] { "MolesCategory", "AddMoleButton", "BackButton", "AddMoleButton" }) Do("tap " + name);
+        Button save = Player.Find("SaveButton").GetComponent<Button>();
+        save.onClick.Invoke();
+        save.onClick.Invoke();
+        Do("frames 3");
+        Assert.Equal(2, Player.Find("ScreenshotMoles").transform.childCount);
     }
 
     [Fact]
