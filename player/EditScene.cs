@@ -362,7 +362,9 @@ public static partial class Scenes
         {
             if (!f.IsDefined(typeof(SerializeField)) || f.GetValue(capture) != null || !(f.FieldType == typeof(Image) || f.FieldType == typeof(Mask) || f.FieldType == typeof(GameObject))) continue;
             string group = new[] { "Hairstyle", "Hat", "EarsMask", "Necklace", "Earrings", "Glasses", "FunFilter" }.FirstOrDefault(f.Name.Contains);
-            Transform parent = group == null ? shot : group == "FunFilter" ? Place(shot, "ScreenshotFilter")
+            // The outfit layers sit in their gender's group, whose sibling order ResetOrder and ReorderOutfit set.
+            string outfit = Regex.Match(f.Name, @"^_screenshot(Primary|Secondary)Outfit\w+?(Female|Male)$").Groups[2].Value;
+            Transform parent = outfit != "" ? Place(shot, "ScreenshotOutfitLayers" + outfit) : group == null ? shot : group == "FunFilter" ? Place(shot, "ScreenshotFilter")
                 : Place(shot, "Screenshot" + (group == "Hat" || group == "EarsMask" || group == "Hairstyle" ? "Hair" : group));
             GameObject go = Add<Image>(Capital(f.Name), parent).gameObject;
             Wire(capture, f.Name, go);
