@@ -230,7 +230,7 @@ public static partial class Scenes
         foreach (string axis in new[] { "vertical", "horizontal" })
         {
             Transform line = Go(Capital(axis) + "Line", Content(1)).transform;
-            DraggablePosition handle = Add<DraggablePosition>(Capital(axis) + "Dragger", line);
+            DraggablePosition handle = Add<DraggablePosition>(Capital(axis) + "Dragger", Content(1));
             SetEnum(handle, "_type", axis == "vertical" ? 0 : 1);
             Set(handle, "_frameTransform", molesFrame.transform);
             Set(handle, "_lineTransform", line);
