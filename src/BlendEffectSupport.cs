@@ -22,16 +22,15 @@ public class BlendEffectSupport : MonoBehaviour
             {
                 // The Image is fetched only on the unsupported path, and the assignment below
                 // needs one on this object.
-                this._image = base.GetComponent<Image>();
+                this._image = GetComponent<Image>();
 
-                BlendModeEffect component = base.GetComponent<BlendModeEffect>();
-                if (component != null)
+                BlendModeEffect blendModeEffect = GetComponent<BlendModeEffect>();
+                if (blendModeEffect != null)
                 {
-                    Object.DestroyImmediate(component);
+                    Object.DestroyImmediate(blendModeEffect);
                 }
                 
-                Material material = new Material(Shader.Find("UI/Default"));
-                this._image.material = material;
+                this._image.material = new Material(Shader.Find("UI/Default"));
             }
             this._initialized = true;
         }

@@ -74,9 +74,9 @@ public class DollBackgroundPanel : DollEditPanel
 		// and buttons.
 		_toolsOverlayTransform.SetAsLastSibling();
 		base.Initialize();
-		(_layoutOne as HorizontalOrVerticalLayoutGroup).spacing = 28.0f;
-		(_layoutTwo as HorizontalOrVerticalLayoutGroup).spacing = 28.0f;
-		(_content as HorizontalOrVerticalLayoutGroup).spacing = -92f;
+		_layoutOne.spacing = 28.0f;
+		_layoutTwo.spacing = 28.0f;
+		_content.spacing = -92f;
 
 		// Dragging, scaling and rotating only make sense for a custom image, so input and the
 		// rotate button follow the doll's flag.
@@ -436,9 +436,9 @@ public class DollBackgroundPanel : DollEditPanel
 	/// </summary>
 	public override void Exit()
 	{
-		(_layoutOne as HorizontalOrVerticalLayoutGroup).spacing = 55f;
-		(_layoutTwo as HorizontalOrVerticalLayoutGroup).spacing = 55f;
-		(_content as HorizontalOrVerticalLayoutGroup).spacing = 0f;
+		_layoutOne.spacing = 55f;
+		_layoutTwo.spacing = 55f;
+		_content.spacing = 0f;
 
 		_customBackgroundButtonScript = null;
 		// The input state is recorded before it is switched off, so a caller can restore it.

@@ -79,8 +79,8 @@ public class DollGlassesPanel : DollEditPanel
         _scrolling.DoCheck = true;
 
         //Set right Hiarchies paddings (it's depending on the HUD button's height)
-        ((HorizontalOrVerticalLayoutGroup)_layoutOne).spacing = 160f;
-        ((HorizontalOrVerticalLayoutGroup)_layoutTwo).spacing = 160f;
+        _layoutOne.spacing = 160f;
+        _layoutTwo.spacing = 160f;
 
         //Call parent's initialization
         base.Initialize();
@@ -418,8 +418,8 @@ public class DollGlassesPanel : DollEditPanel
     public override void Exit()
     {
         //Set right Hiarchies paddings
-        ((HorizontalOrVerticalLayoutGroup)_layoutOne).spacing = 55f;
-        ((HorizontalOrVerticalLayoutGroup)_layoutTwo).spacing = 55f;
+        _layoutOne.spacing = 55f;
+        _layoutTwo.spacing = 55f;
         base.Exit();
     }
     #endregion

@@ -66,7 +66,7 @@ public class FrecklesTransparencyDragger : MonoBehaviour, IBeginDragHandler, IDr
         float currentDistance = _rect.localPosition.x - _referenceXMin;
         //(currentDistance / distanceAllowed) gives us the 0-1 value
         float percentageDenominator = 1 / distanceAllowed;
-        float percentage = (float)(currentDistance * percentageDenominator);
+        float percentage = currentDistance * percentageDenominator;
         Debug.Log("Current transparency: " + percentage);
         //If the value is less than 0.5 make the mask colored, if it's bigger, make the real one colored and mask -> transparent
         if (percentage < 0.5f)

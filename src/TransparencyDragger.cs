@@ -59,7 +59,7 @@ public class TransparencyDragger : MonoBehaviour, IBeginDragHandler, IDragHandle
         float mult = 1 / totalSize;
 
         // Fraction along the width, 0 at the left edge and 1 at the right.
-        float result = (float)(pos * mult);
+        float result = pos * mult;
 
         Debug.Log("Current transparency: " + result);
 
