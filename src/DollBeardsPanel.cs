@@ -216,18 +216,18 @@ public class DollBeardsPanel : DollEditPanel {
 
         var buttonsAdded = 0;
         for (var i = 0; i < BeardList.Length; i++) {
-            var dollLikesIt = false;
+            var matchesGender = false;
             switch (DollCreatorManager.Instance.CurrentDoll.DollGender) {
                 // A beard is listed only when its flag matches the doll's gender: the female flag
                 // for Gender.Female and the male flag for Gender.Male. For any other gender value,
                 // every beard is skipped and no buttons are added.
                 case Doll.Gender.Female when BeardList[i].FemaleObject:
                 case Doll.Gender.Male when BeardList[i].MaleObject:
-                    dollLikesIt = true;
+                    matchesGender = true;
                     break;
             }
 
-            if (!dollLikesIt) {
+            if (!matchesGender) {
                 continue;
             }
 
@@ -383,18 +383,18 @@ public class DollBeardsPanel : DollEditPanel {
         Sprite highlights;
         Sprite outlines;
 
-        var pBeardScriptable = (BeardScriptableObject) pFeature;
+        var beardScriptable = (BeardScriptableObject) pFeature;
 
         // Only male dolls get layer sprites from the bundle. Every other gender goes through the
         // Resources branch instead.
         if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male) {
-            skin = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardSkin);
-            blur = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardBlur);
-            main = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardMain);
-            shadow = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardShadows);
-            darker = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardDarker);
-            highlights = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardHighlights);
-            outlines = _beardsAssetBundle.LoadAsset<Sprite>(pBeardScriptable.BeardOutlines);
+            skin = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardSkin);
+            blur = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardBlur);
+            main = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardMain);
+            shadow = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardShadows);
+            darker = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardDarker);
+            highlights = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardHighlights);
+            outlines = _beardsAssetBundle.LoadAsset<Sprite>(beardScriptable.BeardOutlines);
         }
         else {
             skin = Resources.Load<Sprite>("");
@@ -407,7 +407,7 @@ public class DollBeardsPanel : DollEditPanel {
         }
 
         //Save current beard in Manager
-        Manager.CurrentDoll.Beard = pBeardScriptable;
+        Manager.CurrentDoll.Beard = beardScriptable;
 
         //Change beard
         ChangeBeard(skin, blur, main, shadow, darker, highlights, outlines);
@@ -497,18 +497,18 @@ public class DollBeardsPanel : DollEditPanel {
     public void ChangeBeardColor(DollFeatureScriptableObject pDollBeardColor) {
         Debug.Log("received beard color: " + pDollBeardColor);
         // The cast throws if the argument is not a HairstyleColorScriptableObject.
-        var pBeardColorScriptable = (HairstyleColorScriptableObject) pDollBeardColor;
+        var beardColorScriptable = (HairstyleColorScriptableObject) pDollBeardColor;
 
-        Manager.CurrentDoll.BeardColor = pBeardColorScriptable;
+        Manager.CurrentDoll.BeardColor = beardColorScriptable;
         Debug.Log("Beard color: " + Manager.CurrentDoll.BeardColor);
         // Blur and darker layers share the BackBlurDarker colour. The skin layer is not tinted, so
         // it keeps its own colours.
-        _blurImage.color = pBeardColorScriptable.BackBlurDarker;
-        _mainImage.color = pBeardColorScriptable.Main;
-        _shadowsImage.color = pBeardColorScriptable.Shadows;
-        _darkerImage.color = pBeardColorScriptable.BackBlurDarker;
-        _highlightsImage.color = pBeardColorScriptable.Highlights;
-        _outlinesImage.color = pBeardColorScriptable.Outlines;
+        _blurImage.color = beardColorScriptable.BackBlurDarker;
+        _mainImage.color = beardColorScriptable.Main;
+        _shadowsImage.color = beardColorScriptable.Shadows;
+        _darkerImage.color = beardColorScriptable.BackBlurDarker;
+        _highlightsImage.color = beardColorScriptable.Highlights;
+        _outlinesImage.color = beardColorScriptable.Outlines;
     }
 
     #endregion Change Features

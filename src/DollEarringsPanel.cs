@@ -70,7 +70,7 @@ public class DollEarringsPanel : DollEditPanel
         // go to row one, 4-7 to row two and 8-11 back to row one, so each screen-width column pair
         // holds up to 8 options.
         int localCounter = 0;
-        bool placeBottom = true;
+        bool addingToTop = true;
         // This indexes _panelButtonObjects and counts only the fitting types, so it relies on the
         // list being empty here. RemoveButtons clears it when the previous session exits.
         int overAllPointer = 0;
@@ -91,7 +91,7 @@ public class DollEarringsPanel : DollEditPanel
             if (DoesThisButtonFit)
             {
                 _panelButtonObjects.Add(Instantiate(_buttonPrefab));
-                if (placeBottom)
+                if (addingToTop)
                 {
                     _panelButtonObjects[overAllPointer].transform.SetParent(_viewportContentTransformOne, false);
                     // Only row-one buttons are counted. Initialize resets this to 0 before calling
@@ -158,13 +158,13 @@ public class DollEarringsPanel : DollEditPanel
                 {
                     localCounter = 0;
 
-                    if (placeBottom)
+                    if (addingToTop)
                     {
-                        placeBottom = false;
+                        addingToTop = false;
                     }
                     else
                     {
-                        placeBottom = true;
+                        addingToTop = true;
                     }
                 }
 

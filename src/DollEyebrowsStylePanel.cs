@@ -112,42 +112,42 @@ public class DollEyebrowsStylePanel : DollEditPanel
 
     public override void AddButtons()
     {
-        // _buttonCounter counts buttons in the current page, and tempBool says which row gets
+        // _buttonCounter counts buttons in the current page, and addingToTop says which row gets
         // them. _itemCounter indexes _panelButtonObjects, so it goes up only when a button is
         // made.
         int _buttonCounter = 0;
-        bool tempBool = true;
+        bool addingToTop = true;
         Debug.Log("Adding buttons on skin panel");
 
         int _itemCounter = 0;
 
         for (int i = 0; i < _eyebrowsStylesList.Length; i++)
         {
-            bool _createBodyStyle = false;
+            bool _matchesGender = false;
 
             // If the gender is neither Female nor Male, no button is made for any style.
             if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female)
             {
                 if (_eyebrowsStylesList[i].FemaleObject == true)
                 {
-                    _createBodyStyle = true;
+                    _matchesGender = true;
                 }
             }
             else if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male)
             {
                 if (_eyebrowsStylesList[i].MaleObject == true)
                 {
-                    _createBodyStyle = true;
+                    _matchesGender = true;
                 }
             }
 
-            if (_createBodyStyle == true)
+            if (_matchesGender == true)
             {
                 _panelButtonObjects.Add(Instantiate(_buttonPrefab));
                 // Buttons fill row one for _itemsPerScreen items, then row two for the next
                 // _itemsPerScreen, and so on. With 3 per screen, items 0-2 go to row one, 3-5 to
                 // row two and 6-8 to row one.
-                if (tempBool)
+                if (addingToTop)
                 {
                     // worldPositionStays is false so the button takes the row's layout and doesn't
                     // keep its prefab world position.
@@ -202,13 +202,13 @@ public class DollEyebrowsStylePanel : DollEditPanel
                 {
                     _buttonCounter = 0;       
 
-                    if (tempBool)
+                    if (addingToTop)
                     {
-                        tempBool = false;
+                        addingToTop = false;
                     }
                     else
                     {
-                        tempBool = true;
+                        addingToTop = true;
                     }
                 }
 
@@ -385,8 +385,6 @@ public class DollEyebrowsStylePanel : DollEditPanel
     /// </summary>
     public int FindEyebrowsColorCounter(EyebrowsColorScriptableObject pDollEyebrowsColor)
     {
-        EyebrowsColorScriptableObject _eyebrowsColor = pDollEyebrowsColor;
-
         int _compatibleSkinCounter = 0;
 
         for (int i = 0; i < _eyebrowsColorsList.Length; i++)
@@ -397,7 +395,7 @@ public class DollEyebrowsStylePanel : DollEditPanel
                 {
                     if (_eyebrowsColorsList[i].CompatibleSkins[j] == Manager.CurrentDoll.Skin)
                     {
-                        if (_eyebrowsColorsList[i] == _eyebrowsColor)
+                        if (_eyebrowsColorsList[i] == pDollEyebrowsColor)
                         {
                             Debug.Log("Current eyebrows color counter: " + _compatibleSkinCounter);
                             return _compatibleSkinCounter;

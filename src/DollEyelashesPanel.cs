@@ -52,24 +52,24 @@ public class DollEyelashesPanel : DollEditPanel
         int _buttonCounter = 0;
         for (int i = 0; i < _eyelashesList.Length; i++)
         {
-            bool _createBodyStyle = false;
+            bool _matchesGender = false;
 
             if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female)
             {
                 if (_eyelashesList[i].FemaleObject == true)
                 {
-                    _createBodyStyle = true;
+                    _matchesGender = true;
                 }
             }
             else if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male)
             {
                 if (_eyelashesList[i].MaleObject == true)
                 {
-                    _createBodyStyle = true;
+                    _matchesGender = true;
                 }
             }
 
-            if (_createBodyStyle == true)
+            if (_matchesGender == true)
             {
                 _panelButtonObjects.Add(Instantiate(_buttonPrefab));
                 _panelButtonObjects[_buttonCounter].transform.SetParent(_viewportContentTransformOne, false);

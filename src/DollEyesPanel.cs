@@ -72,32 +72,32 @@ public class DollEyesPanel : DollEditPanel
     public override void AddButtons()
     {
         int _buttonCounter = 0;
-        bool tempBool = true;
+        bool addingToTop = true;
         int _itemCounter = 0;
 
         for (int i = 0; i < _eyesList.Length; i++)
         {
-            bool _createBodyStyle = false;
+            bool _matchesGender = false;
 
             if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female)
             {
                 if (_eyesList[i].FemaleObject == true)
                 {
-                    _createBodyStyle = true;
+                    _matchesGender = true;
                 }               
             }
             else if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male)
             {
                 if (_eyesList[i].MaleObject == true)
                 {
-                    _createBodyStyle = true;
+                    _matchesGender = true;
                 }
             }
 
-            if (_createBodyStyle == true)
+            if (_matchesGender == true)
             {
                 _panelButtonObjects.Add(Instantiate(_buttonPrefab));
-                if (tempBool)
+                if (addingToTop)
                 {
                     _panelButtonObjects[_itemCounter].transform.SetParent(_viewportContentTransformOne, false);
                     // Counts the buttons in the top row for the base class.
@@ -152,13 +152,13 @@ public class DollEyesPanel : DollEditPanel
                 {
                     _buttonCounter = 0;
 
-                    if (tempBool)
+                    if (addingToTop)
                     {
-                        tempBool = false;
+                        addingToTop = false;
                     }
                     else
                     {
-                        tempBool = true;
+                        addingToTop = true;
                     }
                 }
 
@@ -217,11 +217,11 @@ public class DollEyesPanel : DollEditPanel
     public override void LoadFeature(DollFeatureScriptableObject pFeature)
     {
         // A null or non-eyes feature throws here.
-        EyesScriptableObject _tempEyeColor = (pFeature as EyesScriptableObject);
-        Color32 _eyeBaseColor = _tempEyeColor.BaseColor;
-        Color32 _eyeHighlightColor = _tempEyeColor.HighlightColor;
-        Color32 _eyeOutlineColor = _tempEyeColor.OutlineColor;
-        Color32 _eyeReflectionColor = _tempEyeColor.ReflectionColor;
+        EyesScriptableObject _eyesObject = (pFeature as EyesScriptableObject);
+        Color32 _eyeBaseColor = _eyesObject.BaseColor;
+        Color32 _eyeHighlightColor = _eyesObject.HighlightColor;
+        Color32 _eyeOutlineColor = _eyesObject.OutlineColor;
+        Color32 _eyeReflectionColor = _eyesObject.ReflectionColor;
         ChangeEyes(_eyeBaseColor, _eyeHighlightColor, _eyeOutlineColor, _eyeReflectionColor);
 
         base.LoadFeature(pFeature);

@@ -63,15 +63,15 @@ public class DollMouthPanel : DollEditPanel
 
         for (int i = 0; i < _mouthsList.Length; i++)
         {
-            bool weaponValid = false;
+            bool matchesGender = false;
             // A mouth is listed only if it has an object for the doll's current gender.
             if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female && _mouthsList[i].FemaleObject ||
                 DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male && _mouthsList[i].MaleObject)
             {
-                weaponValid = true;
+                matchesGender = true;
             }
 
-            if (weaponValid)
+            if (matchesGender)
             {
                 // A mouth with skin entries gets one button for each entry that equals the current
                 // skin. A duplicate entry for the same skin therefore makes a duplicate button.
@@ -271,8 +271,7 @@ public class DollMouthPanel : DollEditPanel
     {
         // The cast throws if anything other than a MouthScriptableObject is passed. The same holds
         // in LoadFeature.
-        MouthScriptableObject Mouth = (MouthScriptableObject)pMouthObject;
-        Manager.CurrentDoll.Mouth = (MouthScriptableObject)Mouth;
+        Manager.CurrentDoll.Mouth = (MouthScriptableObject)pMouthObject;
         base.DoTask(pMouthObject);
     }
 
@@ -347,7 +346,7 @@ public class DollMouthPanel : DollEditPanel
             // Returns null when no mouth has this ID. The caller gets null, not an exception.
             if (_mouthsList[i].ScriptableID.Equals(pScriptableID))
             {
-                mouth = (MouthScriptableObject)_mouthsList[i];
+                mouth = _mouthsList[i];
                 i = _mouthsList.Length;
                 break;
             }
@@ -359,7 +358,7 @@ public class DollMouthPanel : DollEditPanel
     public override void LoadFeature(DollFeatureScriptableObject pFeature)
     {
         MouthScriptableObject mouth = (MouthScriptableObject)pFeature;
-        Manager.CurrentDoll.Mouth = (MouthScriptableObject)mouth;
+        Manager.CurrentDoll.Mouth = mouth;
 
 
         if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female)

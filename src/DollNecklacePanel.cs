@@ -63,14 +63,14 @@ public class DollNecklacePanel : DollEditPanel
 
         for (int i = 0; i < _necklaceList.Length; i++)
         {
-            bool weaponValid = false;
+            bool matchesGender = false;
             if (DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Female && _necklaceList[i].FemaleObject ||
                 DollCreatorManager.Instance.CurrentDoll.DollGender == Doll.Gender.Male && _necklaceList[i].MaleObject)
             {
-                weaponValid = true;
+                matchesGender = true;
             }
 
-            if (weaponValid)
+            if (matchesGender)
             {
                 // Is valid. Therefore we're adding a button.
                 _panelButtonObjects.Add(Instantiate(_buttonPrefab));
@@ -150,7 +150,7 @@ public class DollNecklacePanel : DollEditPanel
             {
                 if (_necklaceList[i].Necklaces[j].ScriptableID.Equals(pScriptableID))
                 {
-                    necklace = (NecklaceScriptableObject)_necklaceList[i].Necklaces[j];
+                    necklace = _necklaceList[i].Necklaces[j];
                     j = _necklaceList[i].Necklaces.Length;
                     i = _necklaceList.Length;
                     break;
@@ -163,8 +163,7 @@ public class DollNecklacePanel : DollEditPanel
 
     public override void DoTask(DollFeatureScriptableObject pNecklaceObject)
     {
-        NecklaceScriptableObject necklace = (NecklaceScriptableObject)pNecklaceObject;
-        Manager.CurrentDoll.Necklace = (NecklaceScriptableObject)necklace;
+        Manager.CurrentDoll.Necklace = (NecklaceScriptableObject)pNecklaceObject;
         base.DoTask(pNecklaceObject);
     }
 
@@ -175,7 +174,7 @@ public class DollNecklacePanel : DollEditPanel
         // previous type is left unchanged.
         FindNecklaceType(necklace);
 
-        Manager.CurrentDoll.Necklace = (NecklaceScriptableObject)necklace;
+        Manager.CurrentDoll.Necklace = necklace;
 
         Sprite sprite = necklace.NecklaceSprite;
         Sprite shadow = necklace.NecklaceShadowSprite;

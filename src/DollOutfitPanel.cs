@@ -179,8 +179,8 @@ public class DollOutfitPanel : DollEditPanel
         _layoutOne.spacing = 120;
         _layoutTwo.spacing = 120;
 
-        bool actualPanel = true;
-        int buttonsInOne = 0;
+        bool addingToTop = true;
+        int buttonIndex = 0;
 
         for (int i = 0; i < _outfitList.Length; i++)
         {
@@ -199,26 +199,26 @@ public class DollOutfitPanel : DollEditPanel
             if (add)
             {
                 _panelButtonObjects.Add(Instantiate(_buttonPrefab));
-                if (actualPanel)
+                if (addingToTop)
                 {
-                    // buttonsInOne counts only the buttons added in this call. It is used as the
+                    // buttonIndex counts only the buttons added in this call. It is used as the
                     // list index, so this relies on _panelButtonObjects being empty when
                     // AddButtons starts. Otherwise the index would point at an older button.
-                    _panelButtonObjects[buttonsInOne].transform.SetParent(_viewportContentTransformOne, false);
+                    _panelButtonObjects[buttonIndex].transform.SetParent(_viewportContentTransformOne, false);
                     // _buttonsOnTop counts only the top-row buttons. It is never reset here.
                     _buttonsOnTop++;
                 }
                 else
                 {
-                    _panelButtonObjects[buttonsInOne].transform.SetParent(_viewportContentTransformTwo, false);
+                    _panelButtonObjects[buttonIndex].transform.SetParent(_viewportContentTransformTwo, false);
                 }
 
                 // The size is fixed at 400×200 before the icon is sized. The icon then keeps its
                 // aspect ratio inside that box.
-                _panelButtonObjects[buttonsInOne].gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 200);
+                _panelButtonObjects[buttonIndex].gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 200);
                 
 
-                DollButtonBox buttonBox = _panelButtonObjects[buttonsInOne].GetComponent<DollButtonBox>();
+                DollButtonBox buttonBox = _panelButtonObjects[buttonIndex].GetComponent<DollButtonBox>();
                 buttonBox.Initialize(DollButtonBox.ShadowType.four);
 
                 GameObject buttonObject = buttonBox.Button;
@@ -288,17 +288,17 @@ public class DollOutfitPanel : DollEditPanel
 				        if (counter == _itemsPerScreen)
 				        {
 				            counter = 0;
-				            if (actualPanel == true)
+				            if (addingToTop == true)
 				            {
-				                actualPanel = false;
+				                addingToTop = false;
 				            }
 				            else
 				            {
-				                actualPanel = true;
+				                addingToTop = true;
 				            }
 				        }
 
-				        buttonsInOne++;
+				        buttonIndex++;
 		    }
         }
 
