@@ -176,16 +176,16 @@ public class AssetBundleManager : MonoBehaviour
     /// </summary>
     private void GetAssetBundleLocally(AssetBundleType pAssetBundleType)
     {
-        AssetBundle pBundle = AssetBundle.LoadFromFile(System.IO.Path.Combine(Application.streamingAssetsPath, _assetBundleLocalNames[(int)pAssetBundleType]));
+        AssetBundle bundle = AssetBundle.LoadFromFile(System.IO.Path.Combine(Application.streamingAssetsPath, _assetBundleLocalNames[(int)pAssetBundleType]));
 
-        if (pBundle == null)
+        if (bundle == null)
         {
             Debug.Log("Failed to load AssetBundle!");
             return;
         }
         else
         {
-            _assetBundles[(int) pAssetBundleType] = pBundle;
+            _assetBundles[(int) pAssetBundleType] = bundle;
         }
 
     }
@@ -296,15 +296,15 @@ public class AssetBundleManager : MonoBehaviour
                     StopCoroutine(waitBeforeShowingProgress);
 
                 //Get the downloaded AssetBundle
-                AssetBundle pT = DownloadHandlerAssetBundle.GetContent(www);
-                _assetBundles[(int)pAssetBundleType] = pT;
-                if (pT == null)
+                AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(www);
+                _assetBundles[(int)pAssetBundleType] = bundle;
+                if (bundle == null)
                 {
                     _downloadError = true;
                 }
                 else
                 {
-                    Debug.Log("bundle count:" + pT.GetAllAssetNames().Length);
+                    Debug.Log("bundle count:" + bundle.GetAllAssetNames().Length);
 
                     PlayerPrefs.SetInt(prefNameBuilder.ToString(), currentVersion);
                 }
@@ -402,15 +402,15 @@ public class AssetBundleManager : MonoBehaviour
                 else
                 {
                     //Load the AssetBundle from the downloaded file
-                    AssetBundle pT = AssetBundle.LoadFromFile(assetBundleSavePath);
-                    _assetBundles[(int)pAssetBundleType] = pT;
-                    if (pT == null)
+                    AssetBundle bundle = AssetBundle.LoadFromFile(assetBundleSavePath);
+                    _assetBundles[(int)pAssetBundleType] = bundle;
+                    if (bundle == null)
                     {
                         _downloadError = true;
                     }
                     else
                     {
-                        Debug.Log("bundle count:" + pT.GetAllAssetNames().Length);
+                        Debug.Log("bundle count:" + bundle.GetAllAssetNames().Length);
 
                         PlayerPrefs.SetInt(prefNameBuilder.ToString(), currentVersion);
                     }
@@ -420,8 +420,8 @@ public class AssetBundleManager : MonoBehaviour
         else
         {
             // A cached file is loaded from disk with no network request.
-            AssetBundle pT = AssetBundle.LoadFromFile(assetBundleSavePath);
-            _assetBundles[(int)pAssetBundleType] = pT;
+            AssetBundle bundle = AssetBundle.LoadFromFile(assetBundleSavePath);
+            _assetBundles[(int)pAssetBundleType] = bundle;
 
         }
     }
@@ -431,11 +431,11 @@ public class AssetBundleManager : MonoBehaviour
     /// </summary>
     public AssetBundle GetAssetBundle(AssetBundleType pType)
     {
-        AssetBundle pBundle = null;
+        AssetBundle bundle = null;
 
-        pBundle = _assetBundles[(int)pType];
+        bundle = _assetBundles[(int)pType];
 
-        Debug.Log("Returning bundle. Null? " + (pBundle == null));
-        return pBundle;
+        Debug.Log("Returning bundle. Null? " + (bundle == null));
+        return bundle;
     }
 }

@@ -145,7 +145,7 @@ public class CustomBackgroundButton : MonoBehaviour
         {
             // Loads the image capped at 720 pixels on its longer side, so saved backgrounds stay
             // small.
-            Texture2D pTexture = NativeGallery.LoadImageAtPath(pPath, 720, false, false, false);
+            Texture2D texture = NativeGallery.LoadImageAtPath(pPath, 720, false, false, false);
 
             if (_rotatePicPlease)
             {
@@ -153,46 +153,46 @@ public class CustomBackgroundButton : MonoBehaviour
                 _rotatePicPlease = false;
             }
 
-            if (pTexture == null)
+            if (texture == null)
             {
                 LoadingController.Instance.Hide();
                 yield break;
             }
 
             Debug.Log("IMAGE LOADED");
-            Debug.Log("Width: " + pTexture.width);
-            Debug.Log("Height: " + pTexture.height);
+            Debug.Log("Width: " + texture.width);
+            Debug.Log("Height: " + texture.height);
 
             // The sprite covers the whole texture with a centred pivot.
-            Sprite pSprite = Sprite.Create(pTexture, new Rect(0, 0, pTexture.width, pTexture.height), new Vector2(0.5f, 0.5f));
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
-            Debug.Log("Texture width? " + pSprite.texture.width);
-            Debug.Log("Texture height? " + pSprite.texture.height);
+            Debug.Log("Texture width? " + sprite.texture.width);
+            Debug.Log("Texture height? " + sprite.texture.height);
 
-            _backgroundPanel.ChangeCustomBackground(pSprite);
+            _backgroundPanel.ChangeCustomBackground(sprite);
 
-            Byte[] pBytesOfImage = pTexture.EncodeToPNG();
+            Byte[] bytesOfImage = texture.EncodeToPNG();
 
-            string pPathBase = Path.Combine(Application.persistentDataPath, "CustomBackgrounds");
+            string pathBase = Path.Combine(Application.persistentDataPath, "CustomBackgrounds");
 
-            if (!Directory.Exists(pPathBase))
+            if (!Directory.Exists(pathBase))
             {
-                Directory.CreateDirectory(pPathBase);
+                Directory.CreateDirectory(pathBase);
             }
 
-            Debug.Log("Background path: " + pPathBase);
+            Debug.Log("Background path: " + pathBase);
 
             // A new GUID per save gives each file a unique name, so earlier backgrounds are never
             // overwritten.
-            string pFullName = pPathBase + "/" + "CustomBackground" + " - " + Guid.NewGuid() + ".png";
+            string fullName = pathBase + "/" + "CustomBackground" + " - " + Guid.NewGuid() + ".png";
 
-            Debug.Log("Full file path: " + pFullName);
+            Debug.Log("Full file path: " + fullName);
 
-            File.WriteAllBytes(pFullName, pBytesOfImage);
+            File.WriteAllBytes(fullName, bytesOfImage);
 
             // The panel receives the saved file path; the sprite shown above comes from memory,
             // not from the file.
-            _backgroundPanel.SaveCustomBackground(pFullName);
+            _backgroundPanel.SaveCustomBackground(fullName);
 
             _backgroundPanel.CloseChoice();
 
@@ -215,19 +215,19 @@ public class CustomBackgroundButton : MonoBehaviour
     /// </summary>
     Texture2D RotatePicture(Texture2D pOriginal)
     {
-        Texture2D pNew = new Texture2D(pOriginal.height, pOriginal.width, pOriginal.format, false);
+        Texture2D rotatedTexture = new Texture2D(pOriginal.height, pOriginal.width, pOriginal.format, false);
 
         for(int i = 0; i < pOriginal.width; i++)
         {
             for(int j = 0; j < pOriginal.height; j++)
             {
-                pNew.SetPixel(j, i, pOriginal.GetPixel(pOriginal.width - 1 - i, j));
+                rotatedTexture.SetPixel(j, i, pOriginal.GetPixel(pOriginal.width - 1 - i, j));
             }
         }
 
-        pNew.Apply();
+        rotatedTexture.Apply();
 
-        return pNew;
+        return rotatedTexture;
     }
 
     public DollBackgroundPanel BackgroundPanel { get => _backgroundPanel; set => _backgroundPanel = value; }

@@ -99,8 +99,8 @@ public class DollCreatorManager : MonoBehaviour
                 _instance = GameObject.FindObjectOfType<DollCreatorManager>();
                 if (_instance == null)
                 {
-                    var parentsManagerInstance = new GameObject("CreatorManager");
-                    _instance = parentsManagerInstance.AddComponent<DollCreatorManager>();
+                    var managerObject = new GameObject("CreatorManager");
+                    _instance = managerObject.AddComponent<DollCreatorManager>();
 
                 }
             }

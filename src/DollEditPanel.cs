@@ -247,13 +247,13 @@ public class DollEditPanel : MonoBehaviour
 
 		for (int i = 0; i < _panelButtonObjects.Count; i++)
 		{
-			GameObject obj = _panelButtonObjects[i];
+			GameObject buttonObject = _panelButtonObjects[i];
 
 			// Buttons are matched by reference to the selected feature, and only the first match
 			// is highlighted. If nothing matches, the previously selected button is kept.
-			if (obj.GetComponent<DollButtonBox>().Button.GetComponent<DollEditButton>().DollEditFeature == _currentSelectedDollFeature)
+			if (buttonObject.GetComponent<DollButtonBox>().Button.GetComponent<DollEditButton>().DollEditFeature == _currentSelectedDollFeature)
 			{
-				_currentSelectedButton = obj;
+				_currentSelectedButton = buttonObject;
 				_currentSelectedButton.GetComponent<DollButtonBox>().DoClickSequence();
 
 				// Setting i past the end, together with the break, stops the search at the first
@@ -282,9 +282,9 @@ public class DollEditPanel : MonoBehaviour
 		int childCountOne = _viewportContentTransformOne.childCount;
 		for (int i = 0; i < childCountOne; i++)
 		{
-			GameObject obj = _viewportContentTransformOne.GetChild(i).gameObject;
+			GameObject childObject = _viewportContentTransformOne.GetChild(i).gameObject;
 
-			DollButtonBox buttonBox = obj.GetComponent<DollButtonBox>();
+			DollButtonBox buttonBox = childObject.GetComponent<DollButtonBox>();
 			if (buttonBox != null)
 			{
 				// Listeners are removed from the child button, the one AddButtons subscribed, not
@@ -292,22 +292,22 @@ public class DollEditPanel : MonoBehaviour
 				buttonBox.Button.GetComponent<DollEditButton>().onClick.RemoveAllListeners();
 			}
 
-			Destroy(obj);
+			Destroy(childObject);
 		}
 
 		int childCountTwo = _viewportContentTransformTwo.childCount;
 		for (int i = 0; i < childCountTwo; i++)
 		{
-			GameObject obj = _viewportContentTransformTwo.GetChild(i).gameObject;
+			GameObject childObject = _viewportContentTransformTwo.GetChild(i).gameObject;
 
-			DollButtonBox buttonBox = obj.GetComponent<DollButtonBox>();
+			DollButtonBox buttonBox = childObject.GetComponent<DollButtonBox>();
 			if (buttonBox != null)
 			{
 				buttonBox.Button.GetComponent<DollEditButton>().onClick.RemoveAllListeners();
 			}
 
 
-			Destroy(obj);
+			Destroy(childObject);
 		}
 
 		_panelButtons.Clear();

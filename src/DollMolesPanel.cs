@@ -104,11 +104,11 @@ public class DollMolesPanel : DollEditPanel
         base.AddButtons();
     }
 
-    public override void DoTask(DollFeatureScriptableObject pFrecklesObject)
+    public override void DoTask(DollFeatureScriptableObject pFeature)
     {
 
 
-        base.DoTask(pFrecklesObject);
+        base.DoTask(pFeature);
     }
 
     /// <summary>

@@ -70,10 +70,10 @@ public class RotationDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         Vector2 dirFixed = new Vector2(dir.y, dir.x);
         Debug.Log("Fixed direction: " + dirFixed);
 
-        float angle2 = Mathf.Atan2(dirFixed.y, dirFixed.x) * Mathf.Rad2Deg;
-        angle2 = (angle2 > 0) ? angle2 : angle2 + 360;
+        float displayAngle = Mathf.Atan2(dirFixed.y, dirFixed.x) * Mathf.Rad2Deg;
+        displayAngle = (displayAngle > 0) ? displayAngle : displayAngle + 360;
         
-        _rotationText.text = (int)angle2 + "°";
+        _rotationText.text = (int)displayAngle + "°";
     }
 
     public void OnEndDrag(PointerEventData eventData)

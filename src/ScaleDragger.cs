@@ -94,7 +94,7 @@ public class ScaleDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         float pos = _rect.localPosition.x - _referenceXMin;
         float mult = 1 / totalSize;
 
-        float result = (float)(pos * mult);
+        float result = pos * mult;
 
         // Floor of 0.06 keeps the mole from shrinking to nothing at the left end.
         if (result < 0.06f)
@@ -105,11 +105,11 @@ public class ScaleDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         _scalePanel.SetScale(result);
     }
 
-    public void ShowCurrentScale(float _currentMoleScale)
+    public void ShowCurrentScale(float pCurrentMoleScale)
     {
         float totalSize = _referenceXMax - _referenceXMin;
         // Inverse of ChangeScale: scale 0.25 on width 200 puts the handle 50 from the left.
-        float newPos = (_currentMoleScale * totalSize) + _referenceXMin;
+        float newPos = (pCurrentMoleScale * totalSize) + _referenceXMin;
         _rect.localPosition = new Vector3(newPos, _rect.localPosition.y, 0);
     }
 
@@ -119,7 +119,7 @@ public class ScaleDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         float pos = _rect.localPosition.y - _referenceYMin;
         float mult = 1 / totalSize;
 
-        float result = (float)(pos * mult);
+        float result = pos * mult;
 
         // Base scale comes from the mole's current smaller axis, so stretching builds on the
         // scaled size.
@@ -130,14 +130,14 @@ public class ScaleDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
         // Above the middle, y grows by result minus 0.5: result 0.8 on base 1 gives y 1.3.
         if (result > 0.5f)
         {
-            float finalScaleX = baseScale + (((result * 2) - 1) / 2);
-            _scalePanel.SetStretchY(finalScaleX, baseScale);
+            float finalScaleY = baseScale + (((result * 2) - 1) / 2);
+            _scalePanel.SetStretchY(finalScaleY, baseScale);
         } else 
         {
             // Below the middle, x grows by 0.5 minus result: result 0.2 on base 1 gives x 1.3.
             float invertedResult = ((1 - (result*2)) / 2);
-            float finalScaleY = baseScale + invertedResult;
-            _scalePanel.SetStretchX(finalScaleY, baseScale);
+            float finalScaleX = baseScale + invertedResult;
+            _scalePanel.SetStretchX(finalScaleX, baseScale);
         }
     }
 
