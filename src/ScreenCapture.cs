@@ -2157,7 +2157,7 @@ public class ScreenCapture : MonoBehaviour
         Debug.Log("Saving picture on path: " + dirPath);
 
         // The file name depends only on the id, so a new capture of the same doll overwrites its
-        // earlier picture. For example, id "42" gives DollPictures/DollPicture-42.png under
+        // earlier picture. For example, id "42" gives DollScreenshots/DollPicture-42.png under
         // persistentDataPath.
         var picturePath = "DollPicture-" + id + ".png";
         var finalPath = dirPath + "/" + picturePath;
